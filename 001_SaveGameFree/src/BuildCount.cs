@@ -1,0 +1,6 @@
+using UnityEngine;
+[System.Serializable]
+public class BuildCount {
+    public int MaxCount;
+    public int Count;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+/// <summary>
+/// Marker component with no behaviour.
+/// </summary>
+public class Indoor : MonoBehaviour {
+}

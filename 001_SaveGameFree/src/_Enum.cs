@@ -1,0 +1,7 @@
+using UnityEngine;
+/// <summary>
+/// 枚举类
+/// </summary>
+public class _Enum : MonoBehaviour {
+
+}
