@@ -105,7 +105,7 @@ public class Exit : MonoBehaviour {
             survivorAttribute.AI_ShotRange = getSurvivorAI.A_ShotRange;
 
             //记录皮肤
-            if (survivorAttribute.Profession == PflEnum.Man) {
+            if (survivorAttribute.Profession == Profession.Homeboy) {
                 survivorAttribute.SkinList = new List<Save_RoleSkin>();
                 // Passing true to GetComponentsInChildren includes inactive parts, so hidden skin
                 // pieces are recorded as well.

@@ -120,8 +120,7 @@ public class IndoorCreator : MonoBehaviour {
             if (saveObject.GetChild(i).tag.Equals("ZombieGroup")) {
                 Save_ZombieGroup group = new Save_ZombieGroup();
                 group.ZombieList = new List<Save_ZombieAttribute>();
-                // This assigns the field to itself, so the position stays at its default value.
-                group.ZombiePostion = group.ZombiePostion;
+                group.ZombiePostion = saveObject.GetChild(i).position;
                 for (int j = 0; j < saveObject.GetChild(i).childCount; j++) {
                     Save_ZombieAttribute zombieAttribute = new Save_ZombieAttribute();
                     zombieAttribute.Gender = saveObject.GetChild(i).GetChild(j).GetComponent<Z_ProfessionAppearance>()._Gender;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 /// <summary>
 /// Moves the whole squad to a random down-door's Point in batches of three every 0.1 s.
 /// </summary>

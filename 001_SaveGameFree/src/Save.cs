@@ -30,7 +30,7 @@ public enum BuildSize
 }
 public enum Gender
 {
-    Unknown,
+    Null,
     Male,
     Female
 }

@@ -86,3 +86,9 @@ public class Skill : MonoBehaviour
         }
     }
 }
+[System.Serializable]
+public class SkillInfo
+{
+    public GameObject Skill;   //技能预制体
+    public float CD;           //冷却时间
+}

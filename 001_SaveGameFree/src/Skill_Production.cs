@@ -102,3 +102,10 @@ public class Skill_Production : MonoBehaviour {
         }
     }
 }
+[System.Serializable]
+public class SkillProductionInfo
+{
+    public int Probability;   //几率
+    public int Value;         //数值
+    public Sprite Img;        //显示图片
+}

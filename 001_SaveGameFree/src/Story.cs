@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Each story scene object has a Type, and only the one that matches the current level stays
-/// active. Start goes with level 0, End with level 5, and Interlude with every other level.
+/// active. Begin goes with level 0, End with level 5, and Interlude with every other level.
 /// </summary>
 public class Story : MonoBehaviour
 {
@@ -14,7 +14,7 @@ public class Story : MonoBehaviour
     {
         // Only the start and end stories can be skipped with Escape; an interlude stays active but
         // never sets CanExit.
-        if (Type == StoryType.Start&& GameControl.Level ==0) {
+        if (Type == StoryType.Begin&& GameControl.Level ==0) {
             CanExit = true;
         }
         else if(Type == StoryType.End && GameControl.Level == 5)

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Steamworks.Data;
 
 /// <summary>
 /// Survivor behaviour: wild survivors wait to be recruited, and recruited survivors pick the

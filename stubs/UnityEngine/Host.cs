@@ -21,6 +21,8 @@ namespace UnityEngine
         static readonly List<KeyValuePair<Object, double>> destroyQueue = new List<KeyValuePair<Object, double>>();
         static readonly Dictionary<(Type, string), MethodInfo[]> methods = new Dictionary<(Type, string), MethodInfo[]>();
         internal static readonly Dictionary<AudioSource, int> plays = new Dictionary<AudioSource, int>();
+        /// <summary>Float seconds such as 0.1f are not exact: times this close count as reached.</summary>
+        internal const double Eps = 1e-6;
         internal static int building;
         internal static double now;
         internal static long frame;
@@ -41,7 +43,7 @@ namespace UnityEngine
         {
             frame++;
             Input.BeginFrame();
-            double dt = FrameTime * Time.timeScale;
+            double dt = Math.Round((double)FrameTime, 6) * Time.timeScale;
             now += dt;
             Time.deltaTime = (float)dt;
             foreach (MonoBehaviour mb in Scripts().Where(m => !m.started))
@@ -52,9 +54,10 @@ namespace UnityEngine
             }
             if (Time.timeScale > 0f)
             {
-                while (fixedTime + Time.fixedDeltaTime <= now + 1e-9)
+                double fixedStep = Math.Round((double)Time.fixedDeltaTime, 6);
+                while (fixedTime + fixedStep <= now + Eps)
                 {
-                    fixedTime += Time.fixedDeltaTime;
+                    fixedTime += fixedStep;
                     Time.deltaTime = Time.fixedDeltaTime;
                     Each("FixedUpdate");
                     Physics2D.Step(Time.fixedDeltaTime);
@@ -143,7 +146,7 @@ namespace UnityEngine
         }
         static void RunInvokes()
         {
-            foreach (Invocation i in invokes.Where(i => i.at <= now + 1e-9).OrderBy(i => i.at).ToList())
+            foreach (Invocation i in invokes.Where(i => i.at <= now + Eps).OrderBy(i => i.at).ToList())
             {
                 if (!invokes.Contains(i)) continue;
                 if (i.owner.destroyed) { invokes.Remove(i); continue; }
@@ -232,7 +235,7 @@ namespace UnityEngine
         {
             while (true)
             {
-                List<KeyValuePair<Object, double>> due = destroyQueue.Where(d => d.Value <= now + 1e-9).ToList();
+                List<KeyValuePair<Object, double>> due = destroyQueue.Where(d => d.Value <= now + Eps).ToList();
                 if (due.Count == 0) break;
                 foreach (KeyValuePair<Object, double> d in due)
                 {

@@ -283,7 +283,7 @@ namespace UnityEngine
                 object y = stack.Peek().Current;
                 if (y is IEnumerator nested) { stack.Push(nested); continue; }
                 resumeFrame = Host.frame + 1;
-                resumeAt = y is WaitForSeconds w ? Host.now + w.seconds - 1e-9 : 0;
+                resumeAt = y is WaitForSeconds w ? Host.now + w.seconds - Host.Eps : 0;
                 waitFor = y as Coroutine;
                 return;
             }
