@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-public class BootTests
+public class BootTests : GameTest
 {
     [Fact]
     public void BootSceneOpensSteamHidesCursorAndLoadsMenuAfterThreeSeconds()

@@ -65,3 +65,9 @@ public static class Game
         for (int i = 0; i < count; i++) Host.Step();
     }
 }
+
+/// <summary>A test fails when a game script threw, even where the engine would have gone on.</summary>
+public abstract class GameTest : IDisposable
+{
+    public void Dispose() { Assert.Empty(Host.Errors); }
+}

@@ -77,6 +77,16 @@ namespace UnityEngine
             Input.EndFrame();
         }
 
+        /// <summary>Builds objects as a scene load does: their scripts wake once all of them are built and set.</summary>
+        public static void Load(Action build)
+        {
+            building++;
+            try { build(); }
+            finally { building--; }
+            foreach (GameObject g in objects.ToList())
+                if (g.transform.parentT == null) Sync(g);
+        }
+
         /// <summary>Steps frames for that much game time at time scale 1.</summary>
         public static void Run(float seconds)
         {
