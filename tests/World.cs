@@ -23,10 +23,14 @@ public static class World
         return s;
     }
 
-    /// <summary>A level scene's standing objects: control, squad with its HUD, camera and ranges, a signed-in Steam client.</summary>
+    /// <summary>
+    /// A level scene's standing objects: control, squad with its HUD, camera and ranges, a signed-in
+    /// Steam client, and the removal distances the level's creators publish.
+    /// </summary>
     public static void Level(int ammo = 50, int food = 50)
     {
         Steamworks_PP.SteamClient = new Client(0);
+        ZombieCreator.DestroyDistance = WildSurvivorCreator.DestroyDistance = 20;
         Host.Load(() =>
         {
             Control = Game.Make("GameControl");
