@@ -142,4 +142,142 @@ public class SquadTests : GameTest
         Assert.True(s.GetComponent<Animator>().GetBool("BeHit"));
         Assert.Same(group.transform, s.GetComponent<Health>().ZombieGroup);
     }
+
+    static bool Child(GameObject parent, string name) { return parent.transform.Find(name) != null; }
+
+    [Fact]
+    public void SurvivorHealthShowsHitsAndCuresAndDeathDropsWeaponsAndTurnsIntoAZombie()
+    {
+        Game.Reset();
+        World.Level();
+        ZombieGroup zombies = World.Zombies(new Vector3(9, 9, 0));
+        GameObject prefab = World.SurvivorPrefab();
+        prefab.GetComponent<Health>().EvilDead = World.ZombiePrefab("EvilDead");
+        prefab.GetComponent<ProfessionAppearance>()._Gender = Gender.Male;
+        GameObject s = World.Survivor(new Vector3(1, 1, 0), prefab);
+        World.Survivor(Vector3.zero, prefab);
+        Health h = s.GetComponent<Health>();
+        Game.Frames(2);
+        Assert.Contains(s, Range_GetSurvivors.TargetList);
+
+        h.Value = 80;
+        Game.Frames(1);
+        Assert.True(Child(s, "BloodEffect(Clone)") && Child(s, "HitEffect(Clone)") && Child(s, "HitAudioMale(Clone)"));
+        Assert.False(Child(s, "CureEffect(Clone)"));
+        h.Value = 500;
+        Game.Frames(1);
+        Assert.True(Child(s, "CureEffect(Clone)"));
+        Assert.Equal(100, h.Value);
+
+        SurvivorAI ai = s.GetComponent<SurvivorAI>();
+        ai.MeleeIndex = 1;
+        ai.RemoteIndex = 0;
+        h.Value = 0;
+        Game.Frames(1);
+        Assert.DoesNotContain(s, Range_GetSurvivors.TargetList);
+        Assert.True(s.GetComponent<Animator>().GetBool("Death"));
+        Assert.Null(s.transform.parent);
+        Assert.Equal(1, SurvivorGroup.DeathCount);
+        Assert.True(Child(s, "DeadAudioMale(Clone)"));
+        Assert.Null(s.GetComponent<CircleCollider2D>());
+        Assert.Null(s.GetComponent<PolyNavAgent>());
+        GameObject melee = GameObject.Find("DropMelee(Clone)");
+        Assert.Equal((1, true), (melee.GetComponent<GainProp>().ResultIndex, melee.GetComponent<Pickup>().IsThrow));
+        Assert.Same(melee.GetComponent<GainProp>().ItemList[1], melee.GetComponent<SpriteRenderer>().sprite);
+        Assert.Equal(0, GameObject.Find("DropRemote(Clone)").GetComponent<GainProp>().ResultIndex);
+        Game.Frames(3);
+        Assert.Equal(RigidbodyType2D.Dynamic, melee.GetComponent<Rigidbody2D>().bodyType);
+        Assert.NotEqual(Vector2.zero, melee.GetComponent<Rigidbody2D>().velocity);
+
+        ai._RandomImgAttribute.HeadImgIndex = 2;
+        s.SendMessage("EvilDeadEvent");
+        Game.Frames(1);
+        Assert.True(s == null);
+        GameObject turned = zombies.transform.GetChild(0).gameObject;
+        Assert.True(new Vector3(1, 1, 0) == turned.transform.position);
+        Assert.True(turned.GetComponent<ZombieAI>().IsSurvivorChange);
+        Assert.Equal(2, turned.GetComponent<ZombieAI>()._RandomImgAttribute.HeadImgIndex);
+        Assert.Equal((Profession.Normal, Gender.Male), (turned.GetComponent<Z_ProfessionAppearance>()._Profession, turned.GetComponent<Z_ProfessionAppearance>()._Gender));
+    }
+
+    static GameObject Blast(Vector3 at, bool zombieSide)
+    {
+        GameObject blast = Game.Make("Blast");
+        blast.layer = World.Layer("Explode");
+        blast.transform.position = at;
+        blast.AddComponent<CircleCollider2D>().isTrigger = true;
+        ATK atk = blast.AddComponent<ATK>();
+        (atk.Value, atk.IsZombieATK, atk.Piercer) = (5, zombieSide, true);
+        return blast;
+    }
+
+    [Fact]
+    public void DeadZombiesLeaveCorpsesExperienceAndKillCountsAndFarOnesAreRemoved()
+    {
+        Game.Reset();
+        World.Level();
+        GameObject s = World.Survivor(new Vector3(-3, 0, 0));
+        ZombieGroup group = World.Zombies(Vector3.zero, new Vector3(3, 0, 0), new Vector3(3, 2, 0), new Vector3(3, -2, 0), new Vector3(30, 0, 0), new Vector3(0, 30, 0));
+        GameObject[] z = group.transform.Cast<Transform>().Select(t => t.gameObject).ToArray();
+        z[1].GetComponent<ZombieAI>().A_IsRoomZombie = true;
+        z[2].GetComponent<ZombieAI>().IsBoss = true;
+        z[4].GetComponent<Health>().DontDestroy = true;
+        ZombieCreator.ZombieCount = 5;
+        SurvivorGroup.KillZombieCount = 8;
+        Game.Frames(2);
+        Assert.True(z[3] == null);
+        Assert.Equal(4, ZombieCreator.ZombieCount);
+        Assert.True(z[4] != null);
+
+        Blast(new Vector3(3, 0, 0), false);
+        Blast(new Vector3(-3, 0, 0), false);
+        Game.Frames(2);
+        Assert.Equal(25, z[0].GetComponent<Health>().Value);
+        Assert.Equal(100, s.GetComponent<Health>().Value);
+        Blast(new Vector3(-3, 0, 0), true);
+        Game.Frames(2);
+        Assert.Equal(95, s.GetComponent<Health>().Value);
+
+        foreach (GameObject zombie in z.Take(3)) zombie.GetComponent<Health>().Value = 0;
+        Game.Frames(1);
+        Assert.True(z[0] == null && z[1] == null && z[2] == null);
+        Assert.Equal((10, 1, 1), (SurvivorGroup.KillZombieCount, SurvivorGroup.KillBossCount, ZombieCreator.ZombieCount));
+        Assert.Contains("Zombie enemies", SteamHost.Unlocked);
+        Assert.Contains("Boss killer", SteamHost.Unlocked);
+        Assert.Single(GameObject.FindGameObjectsWithTag("Indoor_Corpse"));
+        Assert.Equal(2, GameObject.FindGameObjectsWithTag("Untagged").Count(g => g.name == "Corpse(Clone)"));
+        Assert.Equal("EXP+6", GameObject.Find("ExpHint(Clone)").transform.Find("EXPPrompt/Word").GetComponent<TextMesh>().text);
+        Game.Frames(1);
+        Assert.Equal(18f, s.GetComponent<SurvivorAttributes>().Exp);
+        Host.Run(1.5f);
+        Assert.Null(GameObject.Find("ExpHint(Clone)"));
+    }
+
+    [Fact]
+    public void HealthBarFollowsHealthShowsWhileHurtAndHoldsAShowRequest()
+    {
+        Game.Reset();
+        World.Level();
+        GameObject s = World.Survivor(Vector3.zero);
+        Transform bar = s.transform.Find("HealthBar/HealthBar");
+        SpriteRenderer back = s.transform.Find("HealthBar/Back").GetComponent<SpriteRenderer>();
+        Game.Frames(2);
+        Assert.False(back.enabled);
+
+        s.GetComponent<Health>().Value = 30;
+        Game.Frames(2);
+        Assert.Equal(0.3f, bar.localScale.x, 4);
+        Assert.True(back.enabled && bar.GetComponent<SpriteRenderer>().enabled);
+        s.GetComponent<Health>().Value = 100;
+        Game.Frames(1);
+        Assert.False(back.enabled);
+
+        bar.GetComponent<HealthBar>().Show = true;
+        Game.Frames(1);
+        Assert.True(back.enabled);
+        Host.Run(2.9f);
+        Assert.True(back.enabled);
+        Host.Run(0.2f);
+        Assert.False(back.enabled);
+    }
 }

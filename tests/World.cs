@@ -139,7 +139,7 @@ public static class World
         Health h = s.AddComponent<Health>();
         Effects(h);
         h.DropMelee = Drop(PropType.Melee);
-        h.DropRemote = Drop(PropType.Remote);
+        h.DropRemote = Drop(PropType.Remote, new List<GameObject> { Game.Prefab("Gun0"), Game.Prefab("Gun1"), Game.Prefab("Gun2") });
         s.AddComponent<SurvivorAI>().WildMaterial = new Material(Shader.Find("Wild"));
         ProfessionAppearance p = s.AddComponent<ProfessionAppearance>();
         Transform b = body.transform;
