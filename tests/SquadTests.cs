@@ -280,4 +280,69 @@ public class SquadTests : GameTest
         Host.Run(0.2f);
         Assert.False(back.enabled);
     }
+
+    [Fact]
+    public void RangedSurvivorsAimSeeFireAndSpendAmmoAndBulletsStopWhereTheyShould()
+    {
+        Game.Reset();
+        World.Level(ammo: 20);
+        GameObject prefab = World.SurvivorPrefab();
+        prefab.transform.Find("Body/Weapon/Remote").gameObject.AddComponent<AutoShot>();
+        BulletEmitter gun = World.Gun();
+        GameObject s = World.Survivor(Vector3.zero, prefab);
+        Transform remote = s.transform.Find("Body/Weapon/Remote");
+        Object.Instantiate(gun.transform.parent.gameObject, remote);
+        SurvivorGroup.IsRemote = true;
+        ZombieGroup group = World.Zombies(Vector3.zero, new Vector3(-2, -1.5f, 0));
+        Health zombie = group.GetComponentInChildren<Health>();
+        GameObject wall = Game.Make("Wall");
+        wall.layer = World.Layer("Scene");
+        wall.transform.position = new Vector3(-0.28f, -0.21f, 0);
+        wall.AddComponent<CircleCollider2D>().radius = 0.1f;
+        Host.Run(3.5f);
+        Assert.Same(zombie.gameObject, s.GetComponent<SurvivorAI>().Target);
+        Assert.Equal(36.87f, remote.rotation.eulerAngles.z, 1);
+        Assert.Equal(20, SurvivorGroup.AmmoCount);
+
+        Object.Destroy(wall);
+        Host.Run(1f);
+        Assert.Null(GameObject.Find("Bullet(Clone)"));
+        Host.Run(0.06f);
+        ATK bullet = GameObject.Find("Bullet(Clone)").GetComponent<ATK>();
+        Assert.Equal((10, false, false, 4f), (bullet.Value, bullet.IsZombieATK, bullet.Piercer, bullet.destroyDistance));
+        Assert.Equal(18, SurvivorGroup.AmmoCount);
+        Host.Run(0.3f);
+        Assert.Equal(10, zombie.Value);
+        Assert.Null(GameObject.Find("Bullet(Clone)"));
+
+        BulletEmitter emitter = remote.GetComponentInChildren<BulletEmitter>();
+        (emitter.DartleConsume, emitter.Piercer) = (true, true);
+        (s.GetComponent<SurvivorAttributes>().Level, s.GetComponent<SurvivorAttributes>().AtkGrowPre) = (3, 25);
+        Host.Run(1.74f);
+        ATK piercer = GameObject.Find("Bullet2(Clone)").GetComponent<ATK>();
+        Assert.Equal((17, true), (piercer.Value, piercer.Piercer));
+        Assert.Equal(17, SurvivorGroup.AmmoCount);
+        Host.Run(0.1f);
+        Assert.True(zombie == null);
+        Assert.True(piercer != null);
+        Host.Run(0.2f);
+        Assert.True(piercer == null);
+
+        GameObject shooterPrefab = World.ZombiePrefab("Shooter");
+        shooterPrefab.GetComponent<ZombieAI>().IsRemote = true;
+        GameObject zombieRemote = Game.Make("Remote", Game.Make("Weapon", shooterPrefab.transform.Find("Body").gameObject));
+        zombieRemote.AddComponent<AutoShot>().ShotSurvivor = true;
+        BulletEmitter zombieGun = World.Gun("ZombieGun");
+        zombieGun.DontNeedAmmo = true;
+        Object.Instantiate(zombieGun.transform.parent.gameObject, zombieRemote.transform);
+        GameObject shooter = Object.Instantiate(shooterPrefab, group.transform);
+        shooter.transform.position = new Vector3(3, 0, 0);
+        Game.Frames(10);
+        Assert.Same(s, shooter.GetComponent<ZombieAI>().Target);
+        shooter.SendMessage("AttackEvent");
+        Game.Frames(1);
+        ATK zombieBullet = GameObject.Find("Bullet(Clone)").GetComponent<ATK>();
+        Assert.Equal((10, true), (zombieBullet.Value, zombieBullet.IsZombieATK));
+        Assert.Equal(17, SurvivorGroup.AmmoCount);
+    }
 }

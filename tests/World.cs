@@ -203,4 +203,30 @@ public static class World
         });
         return group;
     }
+
+    /// <summary>A bullet: a small trigger on the Explode layer carrying ATK.</summary>
+    public static GameObject Bullet(string name)
+    {
+        GameObject bullet = Game.Prefab(name);
+        bullet.layer = Layer("Explode");
+        bullet.AddComponent<Rigidbody2D>().mass = 0.01f;
+        CircleCollider2D c = bullet.AddComponent<CircleCollider2D>();
+        c.isTrigger = true;
+        c.radius = 0.05f;
+        bullet.AddComponent<ATK>();
+        return bullet;
+    }
+
+    /// <summary>A gun prefab for a Remote slot: Gun/Emitter (BulletEmitter)/Aim, the art facing left.</summary>
+    public static BulletEmitter Gun(string name = "Gun")
+    {
+        GameObject gun = Game.Prefab(name);
+        GameObject emitter = Game.Make("Emitter", gun);
+        emitter.AddComponent<SpriteRenderer>();
+        Game.Make("Aim", emitter).transform.localPosition = new Vector3(-1, 0, 0);
+        BulletEmitter e = emitter.AddComponent<BulletEmitter>();
+        (e.Bullet, e.Bullet2) = (Bullet("Bullet"), Bullet("Bullet2"));
+        (e.ShotRate, e.ShotForce, e.DartleCount, e.RateOfDartle, e.ATK, e.BulletRange) = (new Vector2(2, 2), 10, 2, 0.1f, 10, new Vector2(4, 4));
+        return e;
+    }
 }
