@@ -345,4 +345,76 @@ public class SquadTests : GameTest
         Assert.Equal((10, true), (zombieBullet.Value, zombieBullet.IsZombieATK));
         Assert.Equal(17, SurvivorGroup.AmmoCount);
     }
+
+    [Fact]
+    public void SquadWalksToTheMouseAndTheCameraAndMapFollowIt()
+    {
+        Game.Reset();
+        World.Level();
+        GameObject prefab = World.SurvivorPrefab();
+        GameObject a = World.Survivor(new Vector3(0, 0, 0), prefab);
+        GameObject b = World.Survivor(new Vector3(1, 0, 0), prefab);
+        prefab.GetComponent<SurvivorAI>().IsWild = true;
+        GameObject wild = Object.Instantiate(prefab, new Vector3(-2, 0, 0), Quaternion.identity);
+        Material map = new Material(Shader.Find("Map"));
+        map.SetVector("_Coord", new Vector4(1, 2, 0, 0));
+        Host.Load(() =>
+        {
+            GameObject m = Game.Make("Map");
+            m.AddComponent<SpriteRenderer>().sharedMaterial = map;
+            m.AddComponent<Map>().Proportion = 40;
+        });
+        Game.Frames(2);
+        Assert.True(new Vector3(0.5f, 0, 0) == World.Target.transform.position);
+        Assert.Equal(new Vector2(0.5f, 0), Camera2DFollow.CameraPostion);
+        Assert.Equal(-10f, World.Camera.transform.position.z);
+
+        Host.SetMousePosition(new Vector3(960 + 216, 540 + 108));
+        Host.SetMouseButton(0, true);
+        Game.Frames(1);
+        Vector2 goal = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+        Assert.True(new Vector2(2.5f, 1) == goal);
+        Assert.Equal(goal, a.GetComponent<PolyNavAgent>().primeGoal);
+        Host.Run(0.5f);
+        Host.SetMouseButton(0, false);
+        a.GetComponent<PolyNavAgent>().Stop();
+        b.GetComponent<PolyNavAgent>().Stop();
+        Game.Frames(1);
+        Assert.True(a.transform.position.x > 1 && b.transform.position.x > 1.5f);
+        Assert.True(new Vector3(-2, 0, 0) == wild.transform.position);
+        Assert.False(wild.GetComponent<PolyNavAgent>().hasPath);
+        Vector3 centre = (a.transform.position + b.transform.position) / 2;
+        Assert.True(new Vector2(centre.x, centre.y) == Camera2DFollow.CameraPostion);
+        Vector4 coord = GameObject.Find("Map").GetComponent<Renderer>().material.GetVector("_Coord");
+        Assert.Equal(-centre.x / 40, coord.z, 4);
+        Assert.Equal(new Vector2(1, 2), (Vector2)coord);
+
+        ClickToMove move = a.GetComponent<ClickToMove>();
+        move.Target = new Vector2(5, 5);
+        Game.Frames(1);
+        Assert.Equal(new Vector2(5, 5), a.GetComponent<PolyNavAgent>().primeGoal);
+        move.Target = Vector2.zero;
+        move.SetMoveTargetDelay(new Vector2(3, 2), 0.5f);
+        Host.Run(0.4f);
+        Assert.Equal(new Vector2(5, 5), a.GetComponent<PolyNavAgent>().primeGoal);
+        Host.Run(0.2f);
+        Assert.True(new Vector2(3, 1.9f) == a.GetComponent<PolyNavAgent>().primeGoal);
+        move.Stop();
+        Assert.False(a.GetComponent<PolyNavAgent>().hasPath);
+
+        Camera2DFollow.CameraShake(0.5f, 1f);
+        Game.Frames(1);
+        Vector3 offset = World.Camera.transform.position - World.Target.transform.position;
+        Assert.True(new Vector2(offset.x, offset.y).magnitude is > 0 and <= 0.5f);
+        Host.Run(1f);
+        offset = World.Camera.transform.position - World.Target.transform.position;
+        Assert.True(new Vector2(offset.x, offset.y) == Vector2.zero);
+
+        Game.Make("Room", GameObject.Find("CreatorRoom"));
+        Game.Frames(1);
+        Assert.False(GameObject.Find("Map").GetComponent<SpriteRenderer>().enabled);
+        Object.Destroy(GameObject.Find("Room"));
+        Game.Frames(2);
+        Assert.True(GameObject.Find("Map").GetComponent<SpriteRenderer>().enabled);
+    }
 }
