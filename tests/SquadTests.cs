@@ -417,4 +417,141 @@ public class SquadTests : GameTest
         Game.Frames(2);
         Assert.True(GameObject.Find("Map").GetComponent<SpriteRenderer>().enabled);
     }
+
+    static SurvivorAttribute Look(string p)
+    {
+        SurvivorAttribute sa = new SurvivorAttribute();
+        (sa.Head, sa.Head_Hit, sa.Head_Dead, sa.UperBody, sa.Leg, sa.MeleeImg) = (World.Image(p + "head"), World.Image(p + "hit"), World.Image(p + "dead"), World.Image(p + "body"), World.Image(p + "leg"), World.Image(p + "knife"));
+        (sa.Z_Head_Day, sa.Z_Head_Night, sa.Z_UperBody, sa.Z_Leg, sa.Z_Arm_1, sa.Z_Arm_2) = (World.Image(p + "zday"), World.Image(p + "znight"), World.Image(p + "zbody"), World.Image(p + "zleg"), World.Image(p + "arm1"), World.Image(p + "arm2"));
+        (sa.MeleeATK, sa.MeleeIndex, sa.Heath) = (25, 1, 150);
+        return sa;
+    }
+
+    static RandomImage Heads(GameObject root, string name, bool survivor, int sprites, params string[] children)
+    {
+        GameObject set = Game.Make(name, root.transform.Find("Body").gameObject);
+        foreach (string c in children) Game.Make(c, set).AddComponent<SpriteRenderer>();
+        RandomImage ri = set.AddComponent<RandomImage>();
+        (ri.IsSurvivor, ri.ListCount) = (survivor, 2);
+        for (int i = 0; i < sprites; i++)
+        {
+            ri.SpriteList.Add(World.Image("look" + i));
+            ri.EvilDeadList.Add(World.Image("evil" + i));
+        }
+        return ri;
+    }
+
+    [Fact]
+    public void ProfessionsDressSurvivorsAndHomeboysGetARecordedRandomLook()
+    {
+        Game.Reset();
+        World.Level();
+        ProfessionLibrary library = World.Control.GetComponent<ProfessionLibrary>();
+        library.Cook = Look("cook");
+        library.Cook.Remote = Game.Prefab("CookGun");
+        library.Cook.RemoteIndex = 2;
+        library.Homeboy = Look("homeboy");
+        GameObject prefab = World.SurvivorPrefab();
+        prefab.GetComponent<ProfessionAppearance>()._Profession = Profession.Cook;
+        GameObject cook = World.Survivor(Vector3.zero, prefab);
+        prefab.GetComponent<ProfessionAppearance>()._Profession = Profession.Normal;
+        GameObject normal = World.Survivor(Vector3.one, prefab);
+        prefab.GetComponent<ProfessionAppearance>()._Profession = Profession.Homeboy;
+        GameObject homeboy = World.Survivor(new Vector3(-1, 0, 0), prefab);
+        RandomImage heads = Heads(homeboy, "Heads", true, 6, "A", "B", "C");
+        Host.Run(0.1f);
+
+        Transform body = cook.transform.Find("Body");
+        Assert.Equal(Gender.Male, cook.GetComponent<ProfessionAppearance>()._Gender);
+        Assert.Same(library.Cook.Head, body.Find("Head").GetComponent<SpriteRenderer>().sprite);
+        Assert.Same(library.Cook.UperBody, body.Find("UperBody").GetComponent<SpriteRenderer>().sprite);
+        Assert.All(body.Find("Leg").GetComponentsInChildren<SpriteRenderer>(), r => Assert.Same(library.Cook.Leg, r.sprite));
+        Assert.Same(library.Cook.MeleeImg, body.Find("Weapon/Melee").GetComponent<SpriteRenderer>().sprite);
+        SurvivorAI ai = cook.GetComponent<SurvivorAI>();
+        Assert.Equal((25, 1, 2), (ai.ATK, ai.MeleeIndex, ai.RemoteIndex));
+        Transform remote = body.Find("Weapon/Remote");
+        Assert.NotNull(remote.Find("CookGun(Clone)"));
+        Assert.NotEqual(Gender.Null, normal.GetComponent<ProfessionAppearance>()._Gender);
+
+        Object.Destroy(remote.GetChild(0).gameObject);
+        Game.Frames(2);
+        Assert.NotNull(remote.Find("Gun2(Clone)"));
+
+        int look = homeboy.GetComponent<SurvivorAI>()._RandomImgAttribute.HeadImgIndex;
+        Assert.Equal(look, heads.Index);
+        Assert.Equal(new[] { "look" + look * 3, "look" + (look * 3 + 1), "look" + (look * 3 + 2) },
+            heads.GetComponentsInChildren<SpriteRenderer>().Select(r => r.sprite.name));
+    }
+
+    [Fact]
+    public void ZombiesWearTheirProfessionKeepAConvertedLookChangeAtNightAndAnimateTheirWalk()
+    {
+        Game.Reset();
+        World.Level();
+        ProfessionLibrary library = World.Control.GetComponent<ProfessionLibrary>();
+        library.Cook = Look("cook");
+        library.Homeboy = Look("homeboy");
+        ZombieCreator.MoveRange = 5;
+        ZombieGroup group = World.Zombies(Vector3.zero, new Vector3(3, 0, 0), new Vector3(-3, 0, 0));
+        GameObject cook = group.transform.GetChild(0).gameObject;
+        GameObject turned = group.transform.GetChild(1).gameObject;
+        cook.GetComponent<Z_ProfessionAppearance>()._Profession = Profession.Cook;
+        cook.transform.Find("Body/Head_Day").gameObject.AddComponent<NightChange>();
+        turned.GetComponent<Z_ProfessionAppearance>()._Profession = Profession.Homeboy;
+        turned.GetComponent<ZombieAI>().IsSurvivorChange = true;
+        turned.GetComponent<ZombieAI>()._RandomImgAttribute = new RandomImgAttribute { HeadImgIndex = 1 };
+        RandomImage heads = Heads(turned, "Heads", false, 4, "Head_Day", "Head_Night");
+        heads.NightChange = true;
+        GameObject boss = Object.Instantiate(World.ZombiePrefab("Boss"), group.transform);
+        boss.GetComponent<ZombieAI>().IsBoss = true;
+        Host.Run(0.1f);
+
+        Transform body = cook.transform.Find("Body");
+        Assert.Same(library.Cook.Z_Head_Day, body.Find("Head_Day").GetComponent<SpriteRenderer>().sprite);
+        Assert.Same(library.Cook.Z_Head_Night, body.Find("Head_Night").GetComponent<SpriteRenderer>().sprite);
+        Assert.Same(library.Cook.Z_Head_Night, body.Find("Head_Day").GetComponent<NightChange>().NightSprite);
+        Assert.Same(library.Cook.Z_UperBody, body.Find("UperBody").GetComponent<SpriteRenderer>().sprite);
+        Assert.All(body.Find("Leg").GetComponentsInChildren<SpriteRenderer>(), r => Assert.Same(library.Cook.Z_Leg, r.sprite));
+        Assert.Same(library.Cook.Z_Arm_2, body.Find("Arm_2").GetComponent<SpriteRenderer>().sprite);
+        SpriteRenderer turnedHead = heads.transform.Find("Head_Day").GetComponent<SpriteRenderer>();
+        Assert.Equal(("evil2", "evil3"), (turnedHead.sprite.name, heads.transform.Find("Head_Night").GetComponent<SpriteRenderer>().sprite.name));
+
+        DateFromGame.IsNight = true;
+        Host.Run(0.3f);
+        Assert.Equal("evil3", turnedHead.sprite.name);
+        Assert.Same(library.Cook.Z_Head_Night, body.Find("Head_Day").GetComponent<SpriteRenderer>().sprite);
+        Assert.True(cook.GetComponent<Animator>().GetBool("Walk2"));
+        Assert.True(boss.GetComponent<Animator>().GetBool("Walk"));
+        Assert.False(boss.GetComponent<Animator>().GetBool("Walk2"));
+        DateFromGame.IsNight = false;
+        Host.Run(0.2f);
+        Assert.Equal("evil2", turnedHead.sprite.name);
+    }
+
+    [Fact]
+    public void FacingFollowsMovementOrTargetAndConstrainedChildrenFollowTheirParent()
+    {
+        Game.Reset();
+        GameObject walker = Game.Make("Walker");
+        AutoFlip flip = walker.AddComponent<AutoFlip>();
+        GameObject shadow = Game.Make("Shadow", walker);
+        shadow.transform.localScale = new Vector3(2, 3, 1);
+        shadow.AddComponent<FlipConstraint>();
+        Game.Frames(1);
+        walker.transform.position = new Vector3(1, 0, 0);
+        Game.Frames(1);
+        Assert.Equal(-1f, walker.transform.localScale.x);
+        Assert.Equal(new Vector3(-2, 3, 1), shadow.transform.localScale);
+        walker.transform.position = new Vector3(0, 0, 0);
+        Game.Frames(1);
+        Assert.Equal(1f, walker.transform.localScale.x);
+        Assert.Equal(new Vector3(2, 3, 1), shadow.transform.localScale);
+        flip.Target = new Vector2(5, 0);
+        Game.Frames(1);
+        Assert.Equal(-1f, walker.transform.localScale.x);
+        flip.IsStop = true;
+        flip.Target = new Vector2(-5, 0);
+        Game.Frames(1);
+        Assert.Equal(-1f, walker.transform.localScale.x);
+    }
 }
