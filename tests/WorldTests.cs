@@ -105,4 +105,95 @@ public class WorldTests : GameTest
         Vector3 shake = World.Camera.transform.position - World.Target.transform.position;
         Assert.NotEqual(Vector2.zero, new Vector2(shake.x, shake.y));
     }
+
+    static ZombieGroup Spawn(GameObject prefab, Vector3 at)
+    {
+        ZombieGroup g = null;
+        Host.Load(() => g = Object.Instantiate(prefab, at, Quaternion.identity).GetComponent<ZombieGroup>());
+        return g;
+    }
+
+    [Fact]
+    public void ZombieGroupsSpawnEmitPatrolAndRemoveThemselves()
+    {
+        Game.Reset();
+        World.Level();
+        ZombieCreator.MoveRange = 5;
+        GameObject zombie = World.ZombiePrefab();
+        GameObject prefab = GroupPrefab(10, zombie);
+        ZombieGroup model = prefab.GetComponent<ZombieGroup>();
+        model.ZombieModel_Elite = new List<GameObject> { World.ZombiePrefab("Elite") };
+        model.EliteRatio = new Vector2(50, 50);
+        ZombieGroup big = Spawn(prefab, new Vector3(3, 0, 0));
+        (model.ZombieMaxCount, model.EliteRatio, model.IsEmitter, model.EmitterPower, model.A_EmitterFlip) = (new Vector2(3, 3), Vector2.zero, true, new Vector2(100, 100), 1);
+        ZombieGroup emitter = Spawn(prefab, new Vector3(-3, 0, 0));
+        (model.ZombieMaxCount, model.IsEmitter, model.CloseToCreat, model.CloseCreatRange, model.DontDestroy) = (new Vector2(1, 1), false, true, 5, true);
+        ZombieGroup waiting = Spawn(prefab, new Vector3(20, 0, 0));
+        (model.CloseToCreat, model.ZombieMaxCount, model.MovePoint, model.DontDestroy) = (false, Vector2.zero, new Vector2(3, 4), false);
+        ZombieGroup empty = Spawn(prefab, new Vector3(0, -3, 0));
+        Game.Frames(2);
+        Assert.Equal(5, big.transform.Cast<Transform>().Count(t => t.name == "Elite(Clone)"));
+        Assert.Equal(5, big.transform.Cast<Transform>().Count(t => t.name == "Zombie(Clone)"));
+        Assert.Equal(0, big.transform.GetChild(0).GetComponent<ZombieAI>().A_EliteIndex);
+        Assert.Equal(13, ZombieCreator.ZombieCount);
+        Assert.True(Vector2.Distance(big.MovePoint, Camera2DFollow.CameraPostion) <= 5);
+        Assert.Equal(big.MovePoint, big.transform.GetChild(7).GetComponent<PolyNavAgent>().primeGoal);
+        big.transform.GetChild(7).GetComponent<RandomMove>().Target = new Vector2(2, 2);
+        Assert.Equal(1, emitter.transform.childCount);
+        Assert.True(emitter.transform.GetChild(0).GetComponent<Rigidbody2D>().velocity.x < 0);
+        Assert.False(emitter.transform.GetChild(0).GetComponent<PolyNavAgent>().enabled);
+        Assert.Equal(0, waiting.transform.childCount);
+        Assert.True(empty == null);
+        Game.Frames(5);
+        Assert.Equal(2, emitter.transform.childCount);
+        Assert.Equal(new Vector2(2, 2), big.transform.GetChild(7).GetComponent<PolyNavAgent>().primeGoal);
+
+        Host.Run(1f);
+        Assert.Equal(3, emitter.transform.childCount);
+        Assert.True(emitter.transform.GetChild(0).GetComponent<PolyNavAgent>().enabled);
+        World.Target.transform.position = new Vector3(17, 0, 0);
+        Game.Frames(2);
+        Assert.Equal(1, waiting.transform.childCount);
+
+        GameControl.IsPeaceful = true;
+        model.ZombieMaxCount = new Vector2(1, 1);
+        ZombieGroup calm = Spawn(prefab, Vector3.zero);
+        Host.Run(6f);
+        Assert.Equal(new Vector2(3, 4), calm.MovePoint);
+    }
+
+    [Fact]
+    public void BossesThrowEmitterGroupsTheWayTheyFaceAndObstaclesRemoveWhatEntersThem()
+    {
+        Game.Reset();
+        World.Level();
+        GameObject boss = Object.Instantiate(Boss(), new Vector3(5, 0, 0), Quaternion.identity);
+        boss.transform.localScale = new Vector3(-1, 1, 1);
+        GameObject thrown = GroupPrefab(1, World.ZombiePrefab());
+        (thrown.GetComponent<ZombieGroup>().IsEmitter, thrown.GetComponent<ZombieGroup>().EmitterPower) = (true, new Vector2(100, 100));
+        boss.AddComponent<BossAbility>().ZombieEmitterGroup = thrown;
+        GameObject wall = Game.Make("Obstacle");
+        wall.transform.position = new Vector3(-5, 0, 0);
+        wall.AddComponent<CircleCollider2D>().isTrigger = true;
+        wall.AddComponent<Obstacle>();
+        Game.Frames(1);
+        boss.SendMessage("ZombieEmission");
+        Game.Frames(2);
+        ZombieGroup group = GameObject.Find("Group(Clone)").GetComponent<ZombieGroup>();
+        Assert.Equal(-1f, group.A_EmitterFlip);
+        Assert.True(group.transform.GetChild(0).GetComponent<Rigidbody2D>().velocity.x > 0);
+
+        ZombieCreator.ZombieCount = 3;
+        GameObject prefab = World.SurvivorPrefab();
+        GameObject squad = World.Survivor(new Vector3(-5, 0, 0), prefab);
+        prefab.GetComponent<SurvivorAI>().IsWild = true;
+        GameObject wild = Object.Instantiate(prefab, new Vector3(-5, 0, 0), Quaternion.identity);
+        Game.Frames(2);
+        group.transform.GetChild(0).position = new Vector3(-5, 0, 0);
+        Game.Frames(2);
+        Assert.True(wild == null);
+        Assert.True(squad != null);
+        Assert.Equal(0, group.transform.childCount);
+        Assert.Equal(2, ZombieCreator.ZombieCount);
+    }
 }
