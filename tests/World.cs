@@ -97,7 +97,7 @@ public static class World
         prop.PrefabList = guns ?? new List<GameObject>();
         drop.AddComponent<MeleeImgList>().HandMeleeList = new List<Sprite> { Image("hand0"), Image("hand1"), Image("hand2") };
         Pickup pickup = drop.AddComponent<Pickup>();
-        pickup.PickupEffect = Game.Prefab("PickupEffect");
+        (pickup.PickupEffect, pickup.EffectDestroyTime) = (Game.Prefab("PickupEffect"), 1);
         pickup.PickupEffect.AddComponent<GetProps>();
         GameObject word = Game.Make("Word", Game.Make("Information", pickup.PickupEffect));
         word.AddComponent<TextMesh>();

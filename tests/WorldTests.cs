@@ -196,4 +196,135 @@ public class WorldTests : GameTest
         Assert.Equal(0, group.transform.childCount);
         Assert.Equal(2, ZombieCreator.ZombieCount);
     }
+
+    static GameObject Wild(Profession profession, string name = "Wild")
+    {
+        GameObject wild = World.SurvivorPrefab(name);
+        (wild.GetComponent<SurvivorAI>().IsWild, wild.GetComponent<ProfessionAppearance>()._Profession) = (true, profession);
+        wild.AddComponent<GainProp>()._PropType = PropType.Survivor;
+        wild.AddComponent<Pickup>();
+        return wild;
+    }
+
+    [Fact]
+    public void StraysAppearAroundTheCameraAndJoinTheSquadWhenReached()
+    {
+        Game.Reset();
+        World.Level();
+        World.Survivor(Vector3.zero);
+        WildSurvivorCreator creator = null;
+        GameObject portrait = null;
+        Sprite[] portraits = { World.Image("cks"), World.Image("knight") };
+        Host.Load(() =>
+        {
+            creator = Game.Make("WildSurvivorCreator").AddComponent<WildSurvivorCreator>();
+            creator.Survivor = Wild(Profession.Normal);
+            (creator.SurvivorCount_Max, creator.WildSurvivorCount_Show, creator._CreatDistance, creator._DestroyDistance, creator.ResultTime) = (10, 2, 8, 20, 0.5f);
+            portrait = Game.Make("RoleImg");
+            portrait.AddComponent<SpriteRenderer>();
+            GameObject ui = Game.Make("UI_GetRole");
+            ui.AddComponent<Animator>();
+            UI_GetRole getRole = ui.AddComponent<UI_GetRole>();
+            (getRole.RoleImg, getRole.ProfessionImg) = (portrait.transform, portraits.ToList());
+        });
+        Host.Run(1.2f);
+        GameObject[] strays = GameObject.FindGameObjectsWithTag("WildSurvivor");
+        Assert.Equal(2, strays.Length);
+        Material wildMaterial = creator.Survivor.GetComponent<SurvivorAI>().WildMaterial;
+        foreach (GameObject stray in strays)
+        {
+            Assert.Equal(8f, Vector2.Distance(stray.transform.position, Camera2DFollow.CameraPostion), 3);
+            Assert.Same(wildMaterial, stray.transform.Find("Body/Head").GetComponent<Renderer>().sharedMaterial);
+            Assert.True(stray.transform.Find("Help/Mark").GetComponent<SpriteRenderer>().enabled);
+            Assert.False(stray.GetComponent<PolyNavAgent>().enabled);
+        }
+        strays[1].GetComponent<SurvivorAI>().NotRelease = true;
+        strays[0].transform.position = strays[1].transform.position = new Vector3(30, 0, 0);
+        GameControl.IsIndoor = true;
+        Host.Run(0.3f);
+        Assert.True(strays[0] == null && strays[1] != null);
+        Host.Run(1f);
+        Assert.Single(GameObject.FindGameObjectsWithTag("WildSurvivor"));
+
+        GameObject cks = Object.Instantiate(Wild(Profession.CKS, "CKS"), new Vector3(0.5f, 0, 0), Quaternion.identity);
+        Host.Run(0.8f);
+        Assert.Equal(("Survivor", World.Group.transform), (cks.tag, cks.transform.parent));
+        Assert.NotSame(wildMaterial, cks.transform.Find("Body/Head").GetComponent<Renderer>().sharedMaterial);
+        Assert.Null(cks.transform.Find("Help"));
+        Assert.True(cks.GetComponent<PolyNavAgent>().enabled && cks.GetComponent<ClickToMove>().enabled);
+        Assert.Same(portraits[0], portrait.GetComponent<SpriteRenderer>().sprite);
+        Assert.Contains("Miss miao", SteamHost.Unlocked);
+
+        RoleCreator zombies = Game.Make("ZombieSpot").AddComponent<RoleCreator>();
+        (zombies.ZombieGroupPrefab, zombies.ZombieProbability, zombies.ZombieCount) = (GroupPrefab(0, World.ZombiePrefab()), 100, new Vector2(4, 4));
+        RoleCreator survivor = Game.Make("SurvivorSpot").AddComponent<RoleCreator>();
+        (survivor.ZombieProbability, survivor.SurvivorProbability, survivor._Profession) = (-1, 200, new List<Profession> { Profession.Strong });
+        (survivor.SurvivorPrefab, survivor.BigSurvivorPrefab) = (Wild(Profession.Normal), Wild(Profession.Normal, "Big"));
+        Game.Frames(2);
+        Assert.True(zombies == null && survivor == null);
+        Assert.Equal(new Vector2(4, 4), GameObject.Find("Group(Clone)").GetComponent<ZombieGroup>().ZombieMaxCount);
+        GameObject big = GameObject.Find("Big(Clone)");
+        Assert.Equal((Profession.Strong, true, true), (big.GetComponent<ProfessionAppearance>()._Profession, big.GetComponent<SurvivorAI>().NotRelease, big.GetComponent<Health>().DontDestroy));
+    }
+
+    [Fact]
+    public void LootDropsRollsAndGoesToTheSquadOrStaysWhenNoBetter()
+    {
+        Game.Reset();
+        World.Level(ammo: 5, food: 5);
+        PropsLibrary library = World.Control.GetComponent<PropsLibrary>();
+        (library.Food, library.Ammo, library.Medicine, library.Melee) = (World.Drop(PropType.Food), World.Drop(PropType.Ammo), World.Drop(PropType.Medicine), World.Drop(PropType.Melee));
+        GameObject a = World.Survivor(Vector3.zero);
+        GameObject b = World.Survivor(new Vector3(3, 0, 0));
+        b.GetComponent<ProfessionAppearance>()._Profession = Profession.Cook;
+        GameObject box = Game.Make("Box", Game.Make("Drops"));
+        box.AddComponent<SpriteRenderer>();
+        Props props = box.AddComponent<Props>();
+        (props.Food, props.Ammo) = (true, true);
+        GameObject none = Object.Instantiate(library.Food, new Vector3(9, 9, 0), Quaternion.identity);
+        none.GetComponent<GainProp>().ProbabilityList = new List<int> { 0 };
+        Host.Run(0.5f);
+        Assert.True(box == null && none == null);
+        GainProp dropped = GameObject.Find("Drops").GetComponentInChildren<GainProp>();
+        Assert.Contains(dropped._PropType, new[] { PropType.Food, PropType.Ammo });
+        Assert.Equal(dropped.ValueList[dropped.ResultIndex], dropped.ResultValue);
+        Assert.Same(dropped.ItemList[dropped.ResultIndex], dropped.GetComponent<SpriteRenderer>().sprite);
+        Object.Destroy(dropped.gameObject);
+
+        Health ha = a.GetComponent<Health>(), hb = b.GetComponent<Health>();
+        (ha.Value, hb.Value) = (50, 95);
+        GameObject Put(GameObject prefab, Vector3 at, int index)
+        {
+            GameObject item = Object.Instantiate(prefab, at, Quaternion.identity);
+            item.GetComponent<GainProp>().ResultIndex = index;
+            return item;
+        }
+        Put(library.Medicine, new Vector3(0.6f, 0, 0), 2);
+        Put(library.Food, new Vector3(0.5f, 0.5f, 0), 1);
+        GameObject ammo = Put(library.Ammo, new Vector3(0, 0.5f, 0), 2);
+        Host.Run(0.8f);
+        Assert.Equal((80, 100), (ha.Value, hb.Value));
+        Assert.Equal((25, 35), (SurvivorGroup.FoodCount, SurvivorGroup.AmmoCount));
+        Assert.Contains(GameObject.FindGameObjectsWithTag("Untagged"), g => g.name == "PickupEffect(Clone)"
+            && g.transform.Find("Information/Word").GetComponent<TextMesh>().text == "+30"
+            && g.transform.Find("Information/Props").GetComponent<SpriteRenderer>().sprite.name == "Ammo2");
+
+        a.GetComponent<SurvivorAI>().MeleeIndex = 0;
+        GameObject knife = Put(library.Melee, new Vector3(0, -0.5f, 0), 2);
+        Host.Run(0.8f);
+        Assert.True(knife == null);
+        Assert.Equal((30, 2), (a.GetComponent<SurvivorAI>().ATK, a.GetComponent<SurvivorAI>().MeleeIndex));
+        Assert.Equal("hand2", a.transform.Find("Body/Weapon/Melee").GetComponent<SpriteRenderer>().sprite.name);
+        GameObject thrown = GameObject.Find("DropMelee(Clone)(Clone)");
+        Assert.Equal((0, true), (thrown.GetComponent<GainProp>().ResultIndex, thrown.GetComponent<Pickup>().IsThrow));
+        Object.Destroy(thrown);
+        GameObject weak = Put(library.Melee, new Vector3(0, -0.5f, 0), 0);
+        Host.Run(0.8f);
+        Assert.True(weak != null);
+        Assert.Equal(30, a.GetComponent<SurvivorAI>().ATK);
+        Put(World.Drop(PropType.Remote, new List<GameObject> { Game.Prefab("Pistol"), Game.Prefab("Rifle") }), new Vector3(0.5f, 0, 0), 1);
+        Host.Run(0.8f);
+        Assert.Equal((20, 1), (a.GetComponent<SurvivorAI>().RemoteWeaponLevel, a.GetComponent<SurvivorAI>().RemoteIndex));
+        Assert.NotNull(a.transform.Find("Body/Weapon/Remote/Rifle(Clone)"));
+    }
 }
