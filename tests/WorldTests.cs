@@ -327,4 +327,124 @@ public class WorldTests : GameTest
         Assert.Equal((20, 1), (a.GetComponent<SurvivorAI>().RemoteWeaponLevel, a.GetComponent<SurvivorAI>().RemoteIndex));
         Assert.NotNull(a.transform.Find("Body/Weapon/Remote/Rifle(Clone)"));
     }
+
+    static SkillInfo Cast(SkillType type, int value, float cd, int levels = 1)
+    {
+        GameObject made = Game.Prefab(type.ToString());
+        Game.Make("Props", made).AddComponent<SpriteRenderer>();
+        Skill_Production production = made.AddComponent<Skill_Production>();
+        production._SkillType = type;
+        for (int i = 0; i < levels; i++)
+            production.SkillLevelList.Add(new SkillProductionInfo { Probability = 100 / levels, Value = value * (i + 1), Img = World.Image(type + "" + i) });
+        return new SkillInfo { Skill = made, CD = cd };
+    }
+
+    [Fact]
+    public void SkilledSurvivorsCastOnTheirCooldownAndProductionsHealOrSupply()
+    {
+        Game.Reset();
+        World.Level(ammo: 0, food: 100);
+        GameObject prefab = World.SurvivorPrefab();
+        Skill skill = prefab.AddComponent<Skill>();
+        (skill.Cure, skill.CreatMedicine, skill.CreatAmmo, skill.CreatFood_Cooked, skill.CreatFood_Packaged) =
+            (Cast(SkillType.Cure, 30, 2), Cast(SkillType.CreatMedicine, 5, 2, 2), Cast(SkillType.CreatAmmo, 7, 2, 2), Cast(SkillType.CreatFood_Cooked, 3, 2), Cast(SkillType.CreatFood_Packaged, 11, 2, 2));
+        skill.RandomSkillCD = 3;
+        prefab.GetComponent<ProfessionAppearance>()._Profession = Profession.Nurse;
+        GameObject nurse = World.Survivor(Vector3.zero, prefab);
+        prefab.GetComponent<ProfessionAppearance>()._Profession = Profession.Express;
+        GameObject express = World.Survivor(new Vector3(1, 0, 0), prefab);
+        prefab.GetComponent<SurvivorAI>().IsWild = true;
+        prefab.GetComponent<ProfessionAppearance>()._Profession = Profession.Cook;
+        Object.Instantiate(prefab, new Vector3(5, 0, 0), Quaternion.identity);
+        Game.Frames(2);
+        (nurse.GetComponent<Health>().Value, express.GetComponent<Health>().Value) = (60, 95);
+        Host.Run(1.9f);
+        Assert.Null(nurse.transform.Find("Cure(Clone)"));
+        Host.Run(0.2f);
+        Assert.NotNull(nurse.transform.Find("Cure(Clone)"));
+        Assert.Equal(90, nurse.GetComponent<Health>().Value);
+        Assert.Equal(100, express.GetComponent<Health>().Value);
+        Assert.Equal(100, SurvivorGroup.FoodCount);
+
+        Host.Run(4f);
+        List<string> cast = express.transform.Cast<Transform>().Select(t => t.name).Where(n => n.StartsWith("Creat")).ToList();
+        Assert.Equal(2, cast.Count);
+        foreach (Transform made in express.transform)
+        {
+            Skill_Production production = made.GetComponent<Skill_Production>();
+            if (production != null)
+                Assert.Contains(made.Find("Props").GetComponent<SpriteRenderer>().sprite, production.SkillLevelList.Select(l => l.Img));
+        }
+        Assert.True(SurvivorGroup.AmmoCount % 7 == 0 && (SurvivorGroup.FoodCount - 100) % 11 == 0);
+        Assert.Equal(cast.Count(n => n == "CreatAmmo(Clone)") > 0, SurvivorGroup.AmmoCount > 0);
+        Assert.Equal(cast.Count(n => n == "CreatFood_Packaged(Clone)") > 0, SurvivorGroup.FoodCount > 100);
+    }
+
+    [Fact]
+    public void DaysAdvanceAtMostOnceASecondAndNightAndDaySoundsPlayOnChange()
+    {
+        Game.Reset();
+        DateFromGame clock = null;
+        Host.Load(() =>
+        {
+            Game.Make("DayText").AddComponent<TextMesh>();
+            clock = Game.Make("MainCamera").AddComponent<DateFromGame>();
+            (clock.DayAudio, clock.NightAudio) = (Game.Prefab("DayAudio"), Game.Prefab("NightAudio"));
+        });
+        DateFromGame.Day = 6;
+        Game.Frames(1);
+        Assert.Equal("Day 6", GameObject.Find("DayText").GetComponent<TextMesh>().text);
+        clock.SendMessage("InNight");
+        Game.Frames(1);
+        Assert.True(DateFromGame.IsNight);
+        Assert.NotNull(GameObject.Find("NightAudio(Clone)"));
+        clock.SendMessage("InDay");
+        clock.SendMessage("InDay");
+        Game.Frames(1);
+        Assert.Equal((7, 2, false), (DateFromGame.Day, DateFromGame.Week, DateFromGame.IsNight));
+        Assert.Equal("Day 7", GameObject.Find("DayText").GetComponent<TextMesh>().text);
+        Assert.NotNull(GameObject.Find("DayAudio(Clone)"));
+        Host.Run(1f);
+        clock.SendMessage("InDay");
+        Game.Frames(1);
+        Assert.Equal(8, DateFromGame.Day);
+    }
+
+    [Fact]
+    public void ShellsArcAndExplodeAndCorpsesScatterThenSettle()
+    {
+        Game.Reset();
+        GameObject shell = Game.Make("Shell");
+        shell.transform.position = new Vector3(2, 3, 0);
+        Transform ball = Game.Make("Ball", shell).transform;
+        Game.Make("Shadow", shell).AddComponent<SpriteRenderer>();
+        Shell s = shell.AddComponent<Shell>();
+        (s.Explode, s.ExplodeTime, s.UpSpeed) = (Game.Prefab("Explode"), 1, 0.1f);
+        Host.Run(0.5f);
+        float top = ball.position.y;
+        Assert.True(top > 3.5f);
+        Assert.True(ball.localScale.x > 1 && shell.transform.Find("Shadow").localScale.x < 1);
+        Host.Run(0.4f);
+        Assert.True(ball.position.y < top);
+        Assert.Null(GameObject.Find("Explode(Clone)"));
+        Host.Run(0.2f);
+        Assert.True(shell == null);
+        Assert.True(new Vector3(2, 3, 0) == GameObject.Find("Explode(Clone)").transform.position);
+
+        GameObject corpse = Game.Make("Corpse");
+        GameObject broken = Game.Make("Broken", corpse), blood = Game.Make("Blood", corpse);
+        for (int i = 0; i < 20; i++) Game.Make("Piece" + i, broken).AddComponent<Rigidbody2D>();
+        for (int i = 0; i < 3; i++) Game.Make("Splat" + i, blood);
+        corpse.AddComponent<Animator>();
+        Zombie_Corpse z = corpse.AddComponent<Zombie_Corpse>();
+        (z.BrokenProbability, z.BrokenForce) = (50, 5);
+        Game.Frames(2);
+        Assert.InRange(broken.transform.childCount, 1, 19);
+        Assert.Equal(1, blood.transform.childCount);
+        Assert.All(broken.GetComponentsInChildren<Rigidbody2D>(), rb => Assert.NotEqual(Vector2.zero, rb.velocity));
+        Host.Run(2f);
+        Assert.Empty(broken.GetComponentsInChildren<Rigidbody2D>());
+        Assert.Null(corpse.GetComponent<Animator>());
+        Assert.Null(corpse.GetComponent<Zombie_Corpse>());
+    }
 }
