@@ -427,7 +427,7 @@ public class SquadTests : GameTest
         return sa;
     }
 
-    static RandomImage Heads(GameObject root, string name, bool survivor, int sprites, params string[] children)
+    internal static RandomImage Heads(GameObject root, string name, bool survivor, int sprites, params string[] children)
     {
         GameObject set = Game.Make(name, root.transform.Find("Body").gameObject);
         foreach (string c in children) Game.Make(c, set).AddComponent<SpriteRenderer>();

@@ -200,9 +200,10 @@ namespace UnityEngine
         public void SetTrigger(string name) { bools[name] = true; }
         public void ResetTrigger(string name) { bools[name] = false; }
         public void Play(string stateName) { Play(StringToHash(stateName), -1, 0f); }
+        /// <summary>A hash of 0 keeps the current state and only sets its time, as in the engine.</summary>
         public void Play(int stateNameHash, int layer, float normalizedTime)
         {
-            state = stateNameHash;
+            if (stateNameHash != 0) state = stateNameHash;
             stateStart = Host.now - normalizedTime / speed;
         }
         /// <summary>How long the current state has played, in one-second lengths of scaled time.</summary>
