@@ -264,13 +264,18 @@ namespace UnityEngine
             }
         }
 
-        static void DestroyNow(Object obj)
+        static void DestroyNow(Object obj, bool withObject = false)
         {
             if (obj.destroyed) return;
+            if (!withObject && obj is Component part && part.go.components.Any(c => c != part && Requires(c, part)))
+            {
+                Debug.LogError("Can't remove " + part.GetType().Name + " because another component depends on it");
+                return;
+            }
             if (obj is GameObject g)
             {
                 foreach (Transform child in g.transform.children.ToList()) DestroyNow(child.gameObject);
-                foreach (Component c in g.components.ToList()) DestroyNow(c);
+                foreach (Component c in g.components.ToList()) DestroyNow(c, true);
                 g.destroyed = true;
                 g.transform.destroyed = true;
                 if (g.transform.parentT != null) g.transform.parentT.children.Remove(g.transform);
@@ -291,6 +296,12 @@ namespace UnityEngine
             }
             obj.destroyed = true;
             if (obj is Component comp) comp.go.components.Remove(comp);
+        }
+
+        static bool Requires(Component c, Component part)
+        {
+            return c.GetType().GetCustomAttributes(typeof(RequireComponent), true).Cast<RequireComponent>()
+                .Any(r => r.Types.Any(t => t != null && t.IsInstanceOfType(part)));
         }
 
         internal sealed class Invocation
