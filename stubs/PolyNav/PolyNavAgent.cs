@@ -12,7 +12,10 @@ public class PolyNavAgent : MonoBehaviour
     public bool IsStop;
 
     public event Action OnDestinationReached;
+    // With no map no destination is out of reach, so this is never raised here.
+#pragma warning disable CS0067
     public event Action OnDestinationInvalid;
+#pragma warning restore CS0067
 
     public bool hasPath { get; private set; }
     public Vector2 primeGoal { get; private set; }

@@ -6,15 +6,12 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum RigidbodyType2D { Dynamic, Kinematic, Static }
-    public enum ForceMode2D { Force, Impulse }
 
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
         public float angularVelocity;
         public float mass = 1f;
-        public float drag;
-        public float angularDrag = 0.05f;
         public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
         [System.NonSerialized] Vector2 force;
         [System.NonSerialized] float torque;
@@ -24,12 +21,7 @@ namespace UnityEngine
             get { return bodyType == RigidbodyType2D.Kinematic; }
             set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
         }
-        public void AddForce(Vector2 f) { AddForce(f, ForceMode2D.Force); }
-        public void AddForce(Vector2 f, ForceMode2D mode)
-        {
-            if (mode == ForceMode2D.Impulse) velocity += f / mass;
-            else force += f;
-        }
+        public void AddForce(Vector2 f) { force += f; }
         public void AddTorque(float t) { torque += t; }
 
         internal void Step(float dt)
@@ -39,8 +31,6 @@ namespace UnityEngine
             {
                 velocity += force / mass * dt;
                 angularVelocity += torque / mass * dt * Mathf.Rad2Deg;
-                velocity *= 1f / (1f + drag * dt);
-                angularVelocity *= 1f / (1f + angularDrag * dt);
             }
             force = Vector2.zero;
             torque = 0f;
@@ -75,18 +65,13 @@ namespace UnityEngine
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
         public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
     }
 
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
-        public Vector2 point { get; internal set; }
-        public float distance { get; internal set; }
         public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
     }
 
     public static class Physics2D
@@ -139,8 +124,8 @@ namespace UnityEngine
         static void Send(Collider2D a, Collider2D b, string message)
         {
             bool trigger = message.StartsWith("OnTrigger");
-            Deliver(a, b, message, trigger ? b : new Collision2D { collider = b, otherCollider = a });
-            Deliver(b, a, message, trigger ? a : new Collision2D { collider = a, otherCollider = b });
+            Deliver(a, b, message, trigger ? b : new Collision2D { collider = b });
+            Deliver(b, a, message, trigger ? a : new Collision2D { collider = a });
         }
         static void Deliver(Collider2D self, Collider2D other, string message, object arg)
         {
@@ -172,7 +157,7 @@ namespace UnityEngine
                 if (t <= distance && t < bestT)
                 {
                     bestT = t;
-                    best = new RaycastHit2D { collider = c, point = origin + d * t, distance = t };
+                    best = new RaycastHit2D { collider = c };
                 }
             }
             return best;

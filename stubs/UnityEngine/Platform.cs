@@ -13,21 +13,12 @@ namespace UnityEngine
         public static float fixedDeltaTime { get; set; } = Host.FrameTime;
         /// <summary>0 stops time, invokes and physics; Update still runs.</summary>
         public static float timeScale { get; set; } = 1f;
-        public static int frameCount { get { return (int)Host.frame; } }
     }
 
     public enum KeyCode
     {
         None = 0,
-        Backspace = 8,
-        Tab = 9,
-        Return = 13,
         Escape = 27,
-        Space = 32,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Mouse0 = 323,
-        Mouse1 = 324,
-        Mouse2 = 325,
     }
 
     public static class Input
@@ -78,7 +69,6 @@ namespace UnityEngine
     {
         public int width;
         public int height;
-        public int refreshRate;
         public override string ToString() { return width + " x " + height; }
     }
 
@@ -86,10 +76,10 @@ namespace UnityEngine
     {
         static readonly Resolution[] modes =
         {
-            new Resolution { width = 1280, height = 720, refreshRate = 60 },
-            new Resolution { width = 1366, height = 768, refreshRate = 60 },
-            new Resolution { width = 1600, height = 900, refreshRate = 60 },
-            new Resolution { width = 1920, height = 1080, refreshRate = 60 },
+            new Resolution { width = 1280, height = 720 },
+            new Resolution { width = 1366, height = 768 },
+            new Resolution { width = 1600, height = 900 },
+            new Resolution { width = 1920, height = 1080 },
         };
         public static int width { get; private set; }
         public static int height { get; private set; }
@@ -131,14 +121,12 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
     }
 
     /// <summary>Editor drawing; there is no editor here, so nothing is drawn.</summary>
     public static class Gizmos
     {
-        public static Color color { get; set; }
         public static void DrawSphere(Vector3 center, float radius) { }
     }
 
@@ -160,11 +148,7 @@ namespace UnityEngine
         internal static void Reset() { layers.Clear(); }
     }
 
-    public class AsyncOperation : YieldInstruction
-    {
-        public bool isDone { get { return SceneManagement.SceneManager.GetActiveScene().name == scene; } }
-        internal string scene;
-    }
+    public class AsyncOperation : YieldInstruction { }
 }
 
 namespace UnityEngine.SceneManagement
@@ -181,7 +165,7 @@ namespace UnityEngine.SceneManagement
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
             Host.pendingScene = sceneName;
-            return new AsyncOperation { scene = sceneName };
+            return new AsyncOperation();
         }
         public static Scene GetActiveScene() { return new Scene { name = Host.activeScene }; }
     }

@@ -9,7 +9,6 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5f;
 
         /// <summary>The enabled camera on an active object tagged MainCamera.</summary>
@@ -109,7 +108,6 @@ namespace UnityEngine
         [NonSerialized] readonly Dictionary<string, Vector4> vectors = new Dictionary<string, Vector4>();
         public Shader shader;
         public Texture mainTexture;
-        public Color color = Color.white;
 
         public Material(Shader shader) { this.shader = shader; }
         public Material(Material source)
@@ -117,7 +115,6 @@ namespace UnityEngine
             name = source.name;
             shader = source.shader;
             mainTexture = source.mainTexture;
-            color = source.color;
             vectors = new Dictionary<string, Vector4>(source.vectors);
         }
         public Vector4 GetVector(string property) { return vectors.TryGetValue(property, out Vector4 v) ? v : Vector4.zero; }
@@ -145,17 +142,15 @@ namespace UnityEngine
         public Rect rect { get; private set; }
         /// <summary>In pixels from the rect's bottom-left corner.</summary>
         public Vector2 pivot { get; private set; }
-        public float pixelsPerUnit { get; private set; }
 
         /// <summary>The pivot is given as a fraction of the rect, as the engine takes it.</summary>
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
             return new Sprite
             {
                 texture = texture,
                 rect = rect,
                 pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height),
-                pixelsPerUnit = pixelsPerUnit,
             };
         }
     }
@@ -183,33 +178,27 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         public float normalizedTime { get; internal set; }
-        public int shortNameHash { get; internal set; }
     }
 
     public class Animator : Behaviour
     {
         [NonSerialized] readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        [NonSerialized] int state;
         [NonSerialized] double stateStart = Host.now;
-        public float speed = 1f;
 
         public static int StringToHash(string name) { return name.GetHashCode(); }
         public void SetBool(string name, bool value) { bools[name] = value; }
         /// <summary>Triggers are bools that stay set: there are no transitions here to consume them.</summary>
         public bool GetBool(string name) { return bools.TryGetValue(name, out bool v) && v; }
         public void SetTrigger(string name) { bools[name] = true; }
-        public void ResetTrigger(string name) { bools[name] = false; }
-        public void Play(string stateName) { Play(StringToHash(stateName), -1, 0f); }
-        /// <summary>A hash of 0 keeps the current state and only sets its time, as in the engine.</summary>
+        /// <summary>Sets the played time; with no clips every state plays alike, so the hash picks nothing here.</summary>
         public void Play(int stateNameHash, int layer, float normalizedTime)
         {
-            if (stateNameHash != 0) state = stateNameHash;
-            stateStart = Host.now - normalizedTime / speed;
+            stateStart = Host.now - normalizedTime;
         }
         /// <summary>How long the current state has played, in one-second lengths of scaled time.</summary>
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
         {
-            return new AnimatorStateInfo { normalizedTime = (float)((Host.now - stateStart) * speed), shortNameHash = state };
+            return new AnimatorStateInfo { normalizedTime = (float)(Host.now - stateStart) };
         }
     }
 
@@ -220,16 +209,8 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f;
-        public bool loop;
-        public bool isPlaying { get; private set; }
 
-        public void Play()
-        {
-            Host.plays[this] = Host.Plays(this) + 1;
-            isPlaying = true;
-        }
-        public void PlayOneShot(AudioClip oneShot) { PlayOneShot(oneShot, 1f); }
-        public void PlayOneShot(AudioClip oneShot, float volumeScale) { Host.plays[this] = Host.Plays(this) + 1; }
-        public void Stop() { isPlaying = false; }
+        public void Play() { Host.plays[this] = Host.Plays(this) + 1; }
+        public void PlayOneShot(AudioClip oneShot) { Host.plays[this] = Host.Plays(this) + 1; }
     }
 }
