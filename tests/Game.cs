@@ -21,7 +21,9 @@ public static class Game
     {
         Host.Reset();
         SteamHost.Unlocked.Clear();
-        Host.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        string saves = Path.Combine(Path.GetTempPath(), "game-tests");
+        if (Directory.Exists(saves)) Directory.Delete(saves, true);
+        Host.PersistentDataPath = saves;
         UnityEngine.Random.InitState(7);
         if (initial == null)
         {

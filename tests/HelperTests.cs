@@ -210,7 +210,6 @@ public class HelperTests : GameTest
         FacepunchSteamworksTest test = Game.Make("Steam").AddComponent<FacepunchSteamworksTest>();
         Client client = (Client)field.GetValue(test);
         Assert.True(client.IsValid);
-        Assert.Equal(480u, client.AppId);
 
         test.enabled = false;
         Assert.False(client.IsValid);

@@ -10,12 +10,10 @@ namespace Facepunch.Steamworks
     {
         public Client(uint appId)
         {
-            AppId = appId;
             IsValid = true;
             Achievements = new Achievements(this);
         }
 
-        public uint AppId { get; private set; }
         public bool IsValid { get; private set; }
         public Achievements Achievements { get; private set; }
 

@@ -31,25 +31,21 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            return (T)Cloner.Instantiate(original, null, false, null, null);
+            return (T)Cloner.Instantiate(original, null, null, null);
         }
         /// <summary>Under a parent the copy keeps the original's local values.</summary>
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
-            return (T)Cloner.Instantiate(original, parent, false, null, null);
-        }
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)Cloner.Instantiate(original, parent, worldPositionStays, null, null);
+            return (T)Cloner.Instantiate(original, parent, null, null);
         }
         /// <summary>Position and rotation are world values.</summary>
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            return (T)Cloner.Instantiate(original, null, false, position, rotation);
+            return (T)Cloner.Instantiate(original, null, position, rotation);
         }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
         {
-            return (T)Cloner.Instantiate(original, parent, false, position, rotation);
+            return (T)Cloner.Instantiate(original, parent, position, rotation);
         }
 
         /// <summary>Takes effect at the end of the frame, or t seconds of game time later.</summary>
@@ -380,7 +376,7 @@ namespace UnityEngine
     /// </summary>
     static class Cloner
     {
-        internal static Object Instantiate(Object original, Transform parent, bool worldStays, Vector3? pos, Quaternion? rot)
+        internal static Object Instantiate(Object original, Transform parent, Vector3? pos, Quaternion? rot)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject source = original as GameObject ?? ((Component)original).gameObject;
@@ -393,7 +389,7 @@ namespace UnityEngine
                 foreach (KeyValuePair<Object, Object> pair in map.ToList())
                     if (pair.Key is Component c && !(c is Transform)) CopyFields(c, (Component)pair.Value, map);
                 copy.name = source.name + "(Clone)";
-                if (parent != null) copy.transform.SetParent(parent, worldStays);
+                if (parent != null) copy.transform.SetParent(parent, false);
                 if (pos.HasValue)
                 {
                     copy.transform.position = pos.Value;
