@@ -139,10 +139,12 @@ namespace UnityEngine
             Physics2D.Reset();
         }
 
-        static IEnumerable<MonoBehaviour> Scripts()
+        /// <summary>The components of that type on active scene objects, listed now.</summary>
+        internal static List<T> Live<T>()
         {
-            return objects.Where(g => g.Live).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
+            return objects.Where(g => g.Live).SelectMany(g => g.components.OfType<T>()).ToList();
         }
+        static List<MonoBehaviour> Scripts() { return Live<MonoBehaviour>(); }
         static bool Running(MonoBehaviour mb) { return !mb.destroyed && mb.enabled && mb.go.Live; }
         static void Each(string message)
         {

@@ -80,14 +80,13 @@ namespace UnityEngine
 
         static List<Collider2D> Colliders()
         {
-            return Host.objects.Where(g => g.Live).SelectMany(g => g.components.OfType<Collider2D>())
-                .Where(c => c.enabled && !c.destroyed).ToList();
+            return Host.Live<Collider2D>().Where(c => c.enabled && !c.destroyed).ToList();
         }
 
         /// <summary>Moves the bodies, then sends enter, stay and exit messages for the overlaps that began, lasted or ended.</summary>
         internal static void Step(float dt)
         {
-            foreach (Rigidbody2D rb in Host.objects.Where(g => g.Live).SelectMany(g => g.components.OfType<Rigidbody2D>()).ToList())
+            foreach (Rigidbody2D rb in Host.Live<Rigidbody2D>())
                 if (!rb.destroyed) rb.Step(dt);
             List<Collider2D> all = Colliders();
             HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
@@ -124,14 +123,8 @@ namespace UnityEngine
         static void Send(Collider2D a, Collider2D b, string message)
         {
             bool trigger = message.StartsWith("OnTrigger");
-            Deliver(a, b, message, trigger ? b : new Collision2D { collider = b });
-            Deliver(b, a, message, trigger ? a : new Collision2D { collider = a });
-        }
-        static void Deliver(Collider2D self, Collider2D other, string message, object arg)
-        {
-            if (self.destroyed || !self.gameObject.Live) return;
-            foreach (MonoBehaviour mb in self.gameObject.components.OfType<MonoBehaviour>().ToList())
-                if (!mb.destroyed) Host.Call(mb, message, arg);
+            if (!a.destroyed) a.gameObject.SendMessage(message, trigger ? b : new Collision2D { collider = b });
+            if (!b.destroyed) b.gameObject.SendMessage(message, trigger ? a : new Collision2D { collider = a });
         }
 
         /// <summary>The nearest enabled collider on the ray within the distance whose layer is in the mask.</summary>
