@@ -69,10 +69,11 @@ public class WorldTests : GameTest
     public void ZombieCreatorSpawnsGroupsAroundTheCameraInSpellsAndABossEachWeek()
     {
         Game.Reset();
-        World.Level();
         ZombieCreator creator = null;
         Host.Load(() =>
         {
+            World.Level();
+            World.Camera.transform.position = World.Target.transform.position = new Vector3(6, -4, -10);
             Game.Make("BossComing_").AddComponent<Animator>();
             creator = Game.Make("ZombieCreator").AddComponent<ZombieCreator>();
             creator.ZombieGroup = GroupPrefab(2, World.ZombiePrefab());
@@ -82,7 +83,7 @@ public class WorldTests : GameTest
         });
         Host.Run(2f);
         GameObject[] groups = GameObject.FindGameObjectsWithTag("ZombieGroup");
-        Assert.Equal(2, groups.Length);
+        Assert.Equal((2, new Vector2(6, -4)), (groups.Length, Camera2DFollow.CameraPostion));
         Assert.Equal(4, ZombieCreator.ZombieCount);
         Assert.All(groups, g => Assert.Equal(10f, Vector2.Distance(g.transform.position, Camera2DFollow.CameraPostion), 3));
         Host.Run(1.1f);

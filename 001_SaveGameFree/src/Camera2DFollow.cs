@@ -1,6 +1,7 @@
 using UnityEngine;
 /// <summary>
-/// 摄像机跟随: follows the target in x and y and publishes its position for the other scripts.
+/// 摄像机跟随: follows the target in x and y and publishes its position for the other scripts, from
+/// the frame it wakes on.
 /// </summary>
 public class Camera2DFollow : MonoBehaviour
 {
@@ -10,6 +11,11 @@ public class Camera2DFollow : MonoBehaviour
     private static float shakeAmount;
     private static float shakeEndTime;
     private Vector3 shakeOffset;
+
+    void Awake()
+    {
+        CameraPostion = transform.position;
+    }
 
     void LateUpdate()
     {
