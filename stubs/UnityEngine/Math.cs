@@ -25,7 +25,6 @@ namespace UnityEngine
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
     }
 
-    [Serializable]
     public struct Vector2 : IEquatable<Vector2>
     {
         public float x;
@@ -60,7 +59,6 @@ namespace UnityEngine
         public override string ToString() { return string.Format("({0:F2}, {1:F2})", x, y); }
     }
 
-    [Serializable]
     public struct Vector3 : IEquatable<Vector3>
     {
         public float x;
@@ -102,7 +100,6 @@ namespace UnityEngine
         public override string ToString() { return string.Format("({0:F2}, {1:F2}, {2:F2}, {3:F2})", x, y, z, w); }
     }
 
-    [Serializable]
     public struct Quaternion
     {
         public float x;
@@ -207,7 +204,6 @@ namespace UnityEngine
         public Vector3 MultiplyPoint3x4(Vector3 p) { return t + r * Vector3.Scale(s, p); }
     }
 
-    [Serializable]
     public struct Color
     {
         public float r;
