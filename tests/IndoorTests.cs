@@ -20,6 +20,7 @@ public class IndoorTests : GameTest
     {
         Game.Reset();
         World.Level(ammo: 40, food: 30);
+        World.Control.GetComponent<ProfessionLibrary>().Police = SquadTests.Look("police");
         GameObject prefab = World.SurvivorPrefab(), big = World.SurvivorPrefab("Big");
         Creators(prefab, big);
         GameObject exit = null;
@@ -34,14 +35,14 @@ public class IndoorTests : GameTest
         RandomImage heads = SquadTests.Heads(prefab, "Heads", true, 6, "A", "B", "C");
         prefab.GetComponent<ProfessionAppearance>()._Profession = Profession.Homeboy;
         GameObject a = World.Survivor(new Vector3(3, 0, 0), prefab);
-        prefab.GetComponent<ProfessionAppearance>()._Profession = Profession.Normal;
+        prefab.GetComponent<ProfessionAppearance>()._Profession = Profession.Police;
         GameObject b = World.Survivor(new Vector3(0, 0, 0), prefab);
-        (b.GetComponent<SurvivorAttributes>().Level, b.GetComponent<SurvivorAttributes>().Exp) = (2, 3);
-        (b.GetComponent<SurvivorAI>().ATK, b.GetComponent<SurvivorAI>().MeleeIndex) = (15, 1);
+        b.GetComponent<SurvivorAttributes>().Exp = 10;
         (DateFromGame.Day, DateFromGame.IsNight, SurvivorGroup.KillZombieCount, SurvivorGroup.MaxLvCount) = (4, true, 12, 1);
         World.Camera.GetComponent<Animator>().Play(Animator.StringToHash("Day"), 0, 0.25f);
         Host.Run(0.2f);
         b.GetComponent<Health>().Value = 70;
+        (b.GetComponent<SurvivorAI>().ATK, b.GetComponent<SurvivorAI>().MeleeIndex, SurvivorGroup.AmmoCount, SurvivorGroup.FoodCount) = (15, 0, 60, 40);
         int look = a.transform.Find("Body/Heads").GetComponent<RandomImage>().Index;
         Gender gender = b.GetComponent<ProfessionAppearance>()._Gender;
         a.transform.position = new Vector3(9.5f, 0, 0);
@@ -53,7 +54,7 @@ public class IndoorTests : GameTest
         Assert.Equal(1, GameControl.Level);
         Assert.Equal(1, Saver.Load<Save_GameControl>("GameControl").Level);
         Save_SurvivorGroupInfo saved = Saver.Load<Save_SurvivorGroupInfo>("SurvivorGroup");
-        Assert.Equal((40, 30, 4, true, 12), (saved.Ammo, saved.Food, saved.Day, saved.IsNight, saved.KillZombieCount));
+        Assert.Equal((60, 40, 4, true, 12), (saved.Ammo, saved.Food, saved.Day, saved.IsNight, saved.KillZombieCount));
         Assert.Equal(0.25f + 0.22f, saved.DayTime, 2);
         Assert.Equal(new[] { "Heads" }, saved.SurvivorGroup[0].SkinList.ConvertAll(s => s._Name));
         Assert.Null(saved.SurvivorGroup[1].SkinList);
@@ -62,18 +63,22 @@ public class IndoorTests : GameTest
 
         (SurvivorGroup.AmmoCount, SurvivorGroup.FoodCount, DateFromGame.Day, DateFromGame.IsNight, SurvivorGroup.KillZombieCount) = (0, 0, 1, false, 0);
         World.Level(ammo: 5, food: 5);
+        World.Control.GetComponent<ProfessionLibrary>().Police = SquadTests.Look("police");
         Creators(prefab, big);
         World.Control.AddComponent<SL_Control>();
         Host.Run(0.2f);
-        Assert.Equal((1, 40, 30, 4, true, 12, 1), (GameControl.Level, SurvivorGroup.AmmoCount, SurvivorGroup.FoodCount, DateFromGame.Day, DateFromGame.IsNight, SurvivorGroup.KillZombieCount, SurvivorGroup.MaxLvCount));
+        Assert.Equal((1, 60, 40, 4, true, 12, 1), (GameControl.Level, SurvivorGroup.AmmoCount, SurvivorGroup.FoodCount, DateFromGame.Day, DateFromGame.IsNight, SurvivorGroup.KillZombieCount, SurvivorGroup.MaxLvCount));
         Assert.Equal(0.25f + 0.22f + 0.18f, World.Camera.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).normalizedTime, 2);
         Assert.Equal(2, World.Group.transform.childCount);
         GameObject a2 = World.Group.transform.GetChild(0).gameObject, b2 = World.Group.transform.GetChild(1).gameObject;
         Assert.Equal((Profession.Homeboy, true), (a2.GetComponent<ProfessionAppearance>()._Profession, a2.GetComponent<ProfessionAppearance>().A_DontRadnomSkin));
         Assert.Equal(look, a2.transform.Find("Body/Heads").GetComponent<RandomImage>().Index);
         Assert.True(new Vector3(9.5f, 0, 0) == a2.transform.position);
-        Assert.Equal((gender, 2, 3f, 70, 15, 1), (b2.GetComponent<ProfessionAppearance>()._Gender, b2.GetComponent<SurvivorAttributes>().Level, b2.GetComponent<SurvivorAttributes>().Exp, b2.GetComponent<Health>().Value, b2.GetComponent<SurvivorAI>().ATK, b2.GetComponent<SurvivorAI>().MeleeIndex));
+        Assert.Equal((gender, 1, 10f, 70, 15, 0), (b2.GetComponent<ProfessionAppearance>()._Gender, b2.GetComponent<SurvivorAttributes>().Level, b2.GetComponent<SurvivorAttributes>().Exp, b2.GetComponent<Health>().Value, b2.GetComponent<SurvivorAI>().ATK, b2.GetComponent<SurvivorAI>().MeleeIndex));
         Assert.Equal("Survivor", b2.tag);
+        b2.GetComponent<SurvivorAttributes>().Exp = 15;
+        Game.Frames(1);
+        Assert.Equal(140, b2.GetComponent<SurvivorAttributes>().Health);
     }
 
     static void Enter(GameObject door)

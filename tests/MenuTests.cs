@@ -88,6 +88,13 @@ public class MenuTests : GameTest
         Assert.Equal(1, Saver.Load<Save_GameControl>("GameControl").Level);
         Assert.Equal((1, 1), (GameControl.Level, GameControl.Level_initial));
         Assert.Equal("Level_1", SceneManager.GetActiveScene().name);
+
+        Click(MakeButton(ButtonType.GameEnd));
+        Game.Frames(1);
+        Game.Make("GameControl").AddComponent<GameControl>();
+        cont = MakeButton(ButtonType.Continue);
+        Game.Frames(1);
+        Assert.Equal((0, new Color(0.5f, 0.5f, 0.5f, 1f)), (GameControl.Level, cont.GetComponent<TextMesh>().color));
     }
 
     [Fact]

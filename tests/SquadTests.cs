@@ -418,7 +418,7 @@ public class SquadTests : GameTest
         Assert.True(GameObject.Find("Map").GetComponent<SpriteRenderer>().enabled);
     }
 
-    static SurvivorAttribute Look(string p)
+    internal static SurvivorAttribute Look(string p)
     {
         SurvivorAttribute sa = new SurvivorAttribute();
         (sa.Head, sa.Head_Hit, sa.Head_Dead, sa.UperBody, sa.Leg, sa.MeleeImg) = (World.Image(p + "head"), World.Image(p + "hit"), World.Image(p + "dead"), World.Image(p + "body"), World.Image(p + "leg"), World.Image(p + "knife"));

@@ -61,8 +61,8 @@ public class Exit : MonoBehaviour {
         survivorGroupScript = survivorGroup.GetComponent<SurvivorGroup>();
         survivorGroupInfor = new Save_SurvivorGroupInfo();
         ////固定数据
-        survivorGroupInfor.Ammo = survivorGroupScript.Ammo;
-        survivorGroupInfor.Food = survivorGroupScript.Food;
+        survivorGroupInfor.Ammo = SurvivorGroup.AmmoCount;
+        survivorGroupInfor.Food = SurvivorGroup.FoodCount;
         survivorGroupInfor.Day = DateFromGame.Day;
         survivorGroupInfor.IsNight = DateFromGame.IsNight;
         // This stores how far the camera animator's day clip has played. normalizedTime can pass 1

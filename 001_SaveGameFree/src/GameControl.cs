@@ -20,12 +20,9 @@ public class GameControl : MonoBehaviour
     void Awake()
     {
         Saver.InitializeDefault();
-        //读取保存的关卡
+        //读取保存的关卡，没有存档时为 0
         Save_GameControl save = Saver.Load<Save_GameControl>("GameControl");
-        if (null != save)
-        {
-            Level = save.Level;
-        }
+        Level = null != save ? save.Level : 0;
         IsIndoor = false;
         IsPeaceful = SceneManager.GetActiveScene().name == "MainScene";
     }

@@ -1,3 +1,5 @@
+using System.Collections;
+using System.Collections.Generic;
 using SaveGameFree;
 using UnityEngine;
 
@@ -31,41 +33,29 @@ public class SL_Control : MonoBehaviour
 
     /// <summary>
     /// Runs after every Awake of the level, so SurvivorGroup has seeded its counters before the
-    /// saved ones replace them.
+    /// saved ones replace them. Each member's attributes, health and AI values wait until its own
+    /// Start and dressing have run, so it keeps them and levels from the base it started with.
     /// </summary>
-    void Start()
+    IEnumerator Start()
     {
         Save_SurvivorGroupInfo info = Saver.Load<Save_SurvivorGroupInfo>("SurvivorGroup");
         if (null == info)
         {
-            return;
+            yield break;
         }
         WildSurvivorCreator creator = GameObject.Find("WildSurvivorCreator").GetComponent<WildSurvivorCreator>();
         Transform survivorGroup = GameObject.Find(_Const.SURVIVOR_GROUP).transform;
+        List<GameObject> members = new List<GameObject>();
         foreach (Save_SurvivorAttribute item in info.SurvivorGroup)
         {
             //大型幸存者使用大型预制体
             GameObject survivor = Instantiate(item.IsBigSurvivor ? creator.BigSurvivor : creator.Survivor, survivorGroup);
+            members.Add(survivor);
             survivor.transform.position = item.Postion;
             ProfessionAppearance appearance = survivor.GetComponent<ProfessionAppearance>();
             appearance._Profession = item.Profession;
             appearance._Gender = item.Gender;
-            SurvivorAttributes attributes = survivor.GetComponent<SurvivorAttributes>();
-            attributes.AtkGrowPre = item.AtkGrowPre;
-            attributes.Exp = item.Exp;
-            attributes.ExpGrowPre = item.ExpGrowPre;
-            attributes.Health = item.Health;
-            attributes.HealthGrowPre = item.HealthGrowPre;
-            attributes.Level = item.Level;
-            attributes.UpgradeExp = item.UpgradeExp;
-            survivor.GetComponent<Health>().Value = item.HealthValue;
             SurvivorAI ai = survivor.GetComponent<SurvivorAI>();
-            ai.ATK = item.AI_ATK;
-            ai.AttackRange = item.AI_AttackRange;
-            ai.MeleeIndex = item.AI_MeleeIndex;
-            ai.RemoteIndex = item.AI_RemoteIndex;
-            ai.RemoteWeaponLevel = item.AI_RemoteWeaponLevel;
-            ai.A_ShotRange = item.AI_ShotRange;
             ai._RandomImgAttribute.HeadImgIndex = item.RI_HeadIndex;
             ai._RandomImgAttribute.UpperBodyImgIndex = item.RI_BodyIndex;
             ai._RandomImgAttribute.LegImgIndex = item.RI_LegIndex;
@@ -95,5 +85,32 @@ public class SL_Control : MonoBehaviour
         DateFromGame.IsNight = info.IsNight;
         //恢复当天的时间
         GameObject.FindGameObjectWithTag(_Const.MAIN_CAMERA).GetComponent<Animator>().Play(0, 0, info.DayTime);
+
+        //成员的 Start 在下一帧，ProfessionAppearance 再过 0.01 秒装扮
+        yield return null;
+        yield return new WaitForSeconds(0.01f);
+        for (int i = 0; i < members.Count; i++)
+        {
+            Save_SurvivorAttribute item = info.SurvivorGroup[i];
+            SurvivorAttributes attributes = members[i].GetComponent<SurvivorAttributes>();
+            attributes.AtkGrowPre = item.AtkGrowPre;
+            attributes.Exp = item.Exp;
+            attributes.ExpGrowPre = item.ExpGrowPre;
+            attributes.Health = item.Health;
+            attributes.HealthGrowPre = item.HealthGrowPre;
+            attributes.Level = item.Level;
+            attributes.UpgradeExp = item.UpgradeExp;
+            //最大血量与属性一致，Health 不会回满
+            Health health = members[i].GetComponent<Health>();
+            health.MaxHealth = item.Health;
+            health.Value = item.HealthValue;
+            SurvivorAI ai = members[i].GetComponent<SurvivorAI>();
+            ai.ATK = item.AI_ATK;
+            ai.AttackRange = item.AI_AttackRange;
+            ai.MeleeIndex = item.AI_MeleeIndex;
+            ai.RemoteIndex = item.AI_RemoteIndex;
+            ai.RemoteWeaponLevel = item.AI_RemoteWeaponLevel;
+            ai.A_ShotRange = item.AI_ShotRange;
+        }
     }
 }
