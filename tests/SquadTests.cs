@@ -124,7 +124,10 @@ public class SquadTests : GameTest
         s.GetComponent<SurvivorAttributes>().AtkGrowPre = 25;
         ZombieGroup group = World.Zombies(new Vector3(2, 2, 0), new Vector3(0.5f, 0, 0), new Vector3(2.5f, 0, 0), new Vector3(0, 5, 0));
         GameObject near = group.transform.GetChild(0).gameObject;
+        SurvivorAI chaser = World.Survivor(new Vector3(4.5f, 0, 0)).GetComponent<SurvivorAI>();
+        group.transform.GetChild(1).GetComponent<ZombieAI>().AtkRange = 2.5f;
         Host.Run(0.7f);
+        Assert.Same(group.transform.GetChild(1).gameObject, chaser.Target);
         SurvivorAI ai = s.GetComponent<SurvivorAI>();
         ZombieAI zombie = near.GetComponent<ZombieAI>();
         Assert.Same(near, ai.Target);
@@ -492,7 +495,7 @@ public class SquadTests : GameTest
         library.Cook = Look("cook");
         library.Homeboy = Look("homeboy");
         ZombieCreator.MoveRange = 5;
-        ZombieGroup group = World.Zombies(Vector3.zero, new Vector3(3, 0, 0), new Vector3(-3, 0, 0));
+        ZombieGroup group = World.Zombies(Vector3.zero, new Vector3(3, 0, 0), new Vector3(-3, 0, 0), new Vector3(0, -3, 0));
         GameObject cook = group.transform.GetChild(0).gameObject;
         GameObject turned = group.transform.GetChild(1).gameObject;
         cook.GetComponent<Z_ProfessionAppearance>()._Profession = Profession.Cook;
@@ -502,6 +505,9 @@ public class SquadTests : GameTest
         turned.GetComponent<ZombieAI>()._RandomImgAttribute = new RandomImgAttribute { HeadImgIndex = 1 };
         RandomImage heads = Heads(turned, "Heads", false, 4, "Head_Day", "Head_Night");
         heads.NightChange = true;
+        RandomImage plain = Heads(group.transform.GetChild(2).gameObject, "Heads", false, 4, "Head_Day", "Head_Night");
+        SpriteRenderer plainHead = plain.transform.Find("Head_Day").GetComponent<SpriteRenderer>();
+        (plain.NightChange, plainHead.sprite) = (true, World.Image("plainday"));
         GameObject boss = Object.Instantiate(World.ZombiePrefab("Boss"), group.transform);
         boss.GetComponent<ZombieAI>().IsBoss = true;
         Host.Run(0.1f);
@@ -525,7 +531,7 @@ public class SquadTests : GameTest
         Assert.False(boss.GetComponent<Animator>().GetBool("Walk2"));
         DateFromGame.IsNight = false;
         Host.Run(0.2f);
-        Assert.Equal("evil2", turnedHead.sprite.name);
+        Assert.Equal(("evil2", "plainday"), (turnedHead.sprite.name, plainHead.sprite.name));
     }
 
     [Fact]
@@ -553,5 +559,9 @@ public class SquadTests : GameTest
         flip.Target = new Vector2(-5, 0);
         Game.Frames(1);
         Assert.Equal(-1f, walker.transform.localScale.x);
+        GameObject hat = Game.Make("Hat", walker);
+        hat.AddComponent<FlipConstraint>();
+        Game.Frames(1);
+        Assert.Equal(-1f, hat.transform.localScale.x);
     }
 }

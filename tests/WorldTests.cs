@@ -128,7 +128,7 @@ public class WorldTests : GameTest
         ZombieGroup big = Spawn(prefab, new Vector3(3, 0, 0));
         (model.ZombieMaxCount, model.EliteRatio, model.IsEmitter, model.EmitterPower, model.A_EmitterFlip) = (new Vector2(3, 3), Vector2.zero, true, new Vector2(100, 100), 1);
         ZombieGroup emitter = Spawn(prefab, new Vector3(-3, 0, 0));
-        (model.ZombieMaxCount, model.IsEmitter, model.CloseToCreat, model.CloseCreatRange, model.DontDestroy) = (new Vector2(1, 1), false, true, 5, true);
+        (model.ZombieMaxCount, model.IsEmitter, model.CloseToCreat, model.CloseCreatRange, model.DontDestroy) = (new Vector2(1, 1), false, true, 5, false);
         ZombieGroup waiting = Spawn(prefab, new Vector3(20, 0, 0));
         (model.CloseToCreat, model.ZombieMaxCount, model.MovePoint, model.DontDestroy) = (false, Vector2.zero, new Vector2(3, 4), false);
         ZombieGroup empty = Spawn(prefab, new Vector3(0, -3, 0));

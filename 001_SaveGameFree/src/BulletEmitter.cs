@@ -201,8 +201,8 @@ public class BulletEmitter : MonoBehaviour
             {
                 warhead = Instantiate(Bullet, transform.position, transform.rotation);
             }
-            // An all-zero quaternion is used here as the bullet's rotation.
-            warhead.transform.rotation = new Quaternion(0, 0, 0, 0);
+            // The bullet is not turned; its force gives the direction.
+            warhead.transform.rotation = Quaternion.identity;
             //设置威力
             if (null != warhead.GetComponent<ATK>())
             {

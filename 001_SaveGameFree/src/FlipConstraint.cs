@@ -14,7 +14,9 @@ public class FlipConstraint : MonoBehaviour
     {
         x = transform.localScale.x;
         y = transform.localScale.y;
-        parentX = transform.parent.localScale.x;
+        // NaN never equals a scale, so the first Flip applies the parent's sign even when the
+        // parent is already flipped.
+        parentX = float.NaN;
         Flip();
     }
 

@@ -235,13 +235,15 @@ public class RandomImage : MonoBehaviour
                 else if (nightImg && !DateFromGame.IsNight)
                 {
                     nightImg = false;
-                    if (IsSurvivorChange)
+                    // Setup returns before headIndex is set for professions other than Homeboy,
+                    // so they get back the kept day sprite too.
+                    if (IsSurvivorChange || z_professionAppearance._Profession != Profession.Homeboy)
                     {
                         transform.Find("Head_Day").gameObject.GetComponent<SpriteRenderer>().sprite = dayHead;
                     }
                     else
                     {
-                        // Other zombies restore from the list using the head index computed at
+                        // Homeboy zombies restore from the list using the head index computed at
                         // setup.
                         transform.Find("Head_Day").gameObject.GetComponent<SpriteRenderer>().sprite = spriteList[headIndex];
                     }

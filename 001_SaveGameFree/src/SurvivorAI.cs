@@ -176,7 +176,8 @@ public class SurvivorAI : MonoBehaviour
             {
                 anim.Attack(true);
             }
-            else if (distanceB > (IsRemote ? A_ShotRange : AttackRange))  //最大距离
+            // Melee gives up only beyond the 3 units SlowUpdate picks within, so it chases its target.
+            else if (distanceB > (IsRemote ? A_ShotRange : 3f))  //最大距离
             {
                 anim.Attack(false);
                 Target = null;

@@ -99,9 +99,9 @@ public class ZombieGroup : MonoBehaviour
         ZombieCount = transform.childCount;
         if (nextTime < Time.time)
         {
-            // An empty group removes itself unless DontDestroy is set; the check runs only on the
-            // route timer.
-            if (ZombieCount <= 0 && !DontDestroy)
+            // An empty group that has spawned removes itself unless DontDestroy is set; the check
+            // runs only on the route timer.
+            if (ZombieCount <= 0 && !DontDestroy && isStart)
             {
                 Destroy(gameObject);
             }
