@@ -11,7 +11,7 @@ public class BossAbility : MonoBehaviour
     /// </summary>
     private void ZombieEmission()
     {
-        zombieGroup = (GameObject)Instantiate(ZombieEmitterGroup, transform.position, Quaternion.Euler(0, 0, 0));
+        zombieGroup = Instantiate(ZombieEmitterGroup, transform.position, Quaternion.Euler(0, 0, 0));
         zombieGroup.GetComponent<ZombieGroup>().A_EmitterFlip = transform.localScale.x;
     }
 }

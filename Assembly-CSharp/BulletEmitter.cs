@@ -106,7 +106,7 @@ public class BulletEmitter : MonoBehaviour
             target = survivorAI.Target;
         }
         //目标不为空、射击器是激活状态  &&  时间阈值
-        if (null != target && (transform.parent.parent).gameObject.activeSelf)
+        if (null != target && transform.parent.parent.gameObject.activeSelf)
         {
             // nextShot is moved forward only after the target is seen, so a hidden target is
             // checked again every frame.
@@ -137,7 +137,7 @@ public class BulletEmitter : MonoBehaviour
         {
             return;
         }
-        if (!(transform.parent.parent).gameObject.activeSelf)
+        if (!transform.parent.parent.gameObject.activeSelf)
         {
             return;
         }
@@ -284,11 +284,11 @@ public class BulletEmitter : MonoBehaviour
                 return false;
             }
             // Only a hit on a collider with the opposing side's tag counts as seeing the target.
-            if (isZombie && !(hitInfo.collider).tag.Equals("Survivor"))
+            if (isZombie && !hitInfo.collider.tag.Equals("Survivor"))
             {
                 return false;
             }
-            if (!isZombie && !(hitInfo.collider).tag.Equals("Zombie"))
+            if (!isZombie && !hitInfo.collider.tag.Equals("Zombie"))
             {
                 return false;
             }

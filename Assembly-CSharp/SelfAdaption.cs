@@ -5,8 +5,8 @@ public class SelfAdaption : MonoBehaviour
     private const float STANDARD_WIDTH = 1920F;
     private const float STANDARD_HEIGHT = 1080F;
     private float proportion;
-    private float tempWidth = 1920F;
-    private float tempHeight = 1080F;
+    private float tempWidth = STANDARD_WIDTH;
+    private float tempHeight = STANDARD_HEIGHT;
     float x;
     float y;
     float z;
@@ -15,8 +15,8 @@ public class SelfAdaption : MonoBehaviour
 
     void Start()
     {
-        // This is 1080/1920, the height-to-width ratio of the reference screen.
-        proportion = 0.5625f;
+        // The height-to-width ratio of the reference screen, 1080/1920.
+        proportion = STANDARD_HEIGHT / STANDARD_WIDTH;
         x = transform.localPosition.x;
         y = transform.localPosition.y;
         z = transform.localPosition.z;

@@ -76,8 +76,7 @@ public class Steamworks_PP : MonoBehaviour
     public static void GetAchievement(Achievements _Achievements)
     {
         if (SteamClient != null && SteamClient.IsValid) {         
-            string temp = AchievementID(_Achievements);
-            SteamClient.Achievements.Trigger(temp);
+            SteamClient.Achievements.Trigger(AchievementID(_Achievements));
         }        
     }       
     /// <summary>

@@ -53,7 +53,7 @@ public class WildSurvivorCreator : MonoBehaviour
 
         if (WildSurvivorCount < WildSurvivorCount_Show && A_AllCount < SurvivorCount_Max)
         {
-            wildSurvivor = (GameObject)Instantiate(Survivor, null);
+            wildSurvivor = Instantiate(Survivor, null);
             // Places the survivor at a random angle, _CreatDistance units from the camera
             // position.
             wildSurvivor.transform.position =

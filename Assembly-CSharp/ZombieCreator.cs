@@ -69,7 +69,7 @@ public class ZombieCreator : MonoBehaviour
         if (nextTime < Time.time && ZombieCount < ZombieCount_Show)
         {
             nextTime = Time.time + ResultTime;
-            zombie = (GameObject)Instantiate(ZombieGroup, null);
+            zombie = Instantiate(ZombieGroup, null);
             zombie.GetComponent<ZombieGroup>().CloseToCreat = false;
             zombie.transform.position = Quaternion.Euler(0, 0, Random.Range(0, 360)) * new Vector2(0, _CreatDistance) + (Vector3)Camera2DFollow.CameraPostion;
         }
@@ -119,7 +119,7 @@ public class ZombieCreator : MonoBehaviour
         yield return new WaitForSeconds(0.1f);
         if (null == boss)
         {
-            boss = (GameObject)Instantiate(BossList[Random.Range(0, BossList.Count)], null);
+            boss = Instantiate(BossList[Random.Range(0, BossList.Count)], null);
             boss.transform.position =
                 Quaternion.Euler(0, 0, Random.Range(0, 360)) * new Vector2(0, _CreatDistance)
                 + (Vector3)Camera2DFollow.CameraPostion;

@@ -56,7 +56,7 @@ public class ZombieGroup : MonoBehaviour
         for (int i = 0; i < eliteCount; i++)
         {
             eliteIndex = Random.Range(0, ZombieModel_Elite.Count);
-            zombie = (GameObject)Instantiate(ZombieModel_Elite[eliteIndex], transform);
+            zombie = Instantiate(ZombieModel_Elite[eliteIndex], transform);
             zombie.GetComponent<Health>().DontDestroy = DontDestroy;
             zombie.GetComponent<Health>().CloseToCreat = CloseToCreat;
             zombie.GetComponent<ZombieAI>().A_IsRoomZombie = A_IsIndoorZombie;
@@ -123,7 +123,7 @@ public class ZombieGroup : MonoBehaviour
     }
     void CreatZombie()
     {
-        zombie = (GameObject)Instantiate(ZobieModel_Nomal, transform);
+        zombie = Instantiate(ZobieModel_Nomal, transform);
         zombie.GetComponent<Health>().DontDestroy = DontDestroy;
         zombie.GetComponent<Health>().CloseToCreat = CloseToCreat;
         zombie.GetComponent<ZombieAI>().A_IsRoomZombie = A_IsIndoorZombie;
