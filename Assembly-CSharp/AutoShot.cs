@@ -9,7 +9,7 @@ public class AutoShot : MonoBehaviour {
     //是否有目标
     public bool HasTarget;
     //幸存者远程瞄准AI
-    private SurvivorAI surviorAI;
+    private SurvivorAI survivorAI;
     //僵尸远程瞄准AI
     private ZombieAI zombieAI;
     //子弹
@@ -48,7 +48,7 @@ public class AutoShot : MonoBehaviour {
         }
         else
         {
-            surviorAI = gameObject.transform.parent.parent.parent.GetComponent<SurvivorAI>();
+            survivorAI = gameObject.transform.parent.parent.parent.GetComponent<SurvivorAI>();
         }
     }
 
@@ -62,8 +62,8 @@ public class AutoShot : MonoBehaviour {
         }
         else
         {
-            target = surviorAI.Target;
-            flipNum = surviorAI.FlipNum;
+            target = survivorAI.Target;
+            flipNum = survivorAI.FlipNum;
         }
         //如果得到目标
         if (null != target)

@@ -59,7 +59,7 @@ public class BulletEmitter : MonoBehaviour
     /// count as a target.
     /// </summary>
     private int layer;  //射线的照射范围( 僵尸:search幸存者视野 + scene   ---  幸存者:僵尸视野 + scene )
-    private AudioControl auidoControl;
+    private AudioControl audioControl;
     private int count;
     void Start()
     {
@@ -67,7 +67,7 @@ public class BulletEmitter : MonoBehaviour
         aim = transform.GetChild(0);
         //枪口火焰
         sr = gameObject.GetComponent<SpriteRenderer>();
-        auidoControl = gameObject.GetComponent<AudioControl>();
+        audioControl = gameObject.GetComponent<AudioControl>();
         //发射者是否僵尸 --> isZombie
         isZombie = transform.parent.parent.GetComponent<AutoShot>().ShotSurvivor;
         if (isZombie)
@@ -178,9 +178,9 @@ public class BulletEmitter : MonoBehaviour
         {
             return;
         }
-        if (null != auidoControl)
+        if (null != audioControl)
         {
-            auidoControl.PlayNew();
+            audioControl.PlayNew();
         }
         for (int i = 0; i < BulletCount; i++)
         {

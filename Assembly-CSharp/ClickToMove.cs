@@ -51,14 +51,14 @@ public class ClickToMove : MonoBehaviour
         }
     }
 
-    public void SetMoveTarget(Vector2 Positon)
+    public void SetMoveTarget(Vector2 Position)
     {
-        agent.SetDestination(Positon);
+        agent.SetDestination(Position);
     }
-    public void SetMoveTargetDelay(Vector2 Positon,float Time)
+    public void SetMoveTargetDelay(Vector2 Position,float Time)
     {
         // Aims 0.1 below the given point, so (3, 2) becomes (3, 1.9).
-        DelayPosition = Positon - new Vector2(0,0.1f);
+        DelayPosition = Position - new Vector2(0,0.1f);
         // Invoke finds Move by name, so renaming Move breaks the delayed move.
         Invoke("Move",Time);
     }

@@ -12,7 +12,7 @@ public class Exit : MonoBehaviour {
 
     //SaveData
     private Save_GameControl save_gameControl;
-    private Save_SurvivorGroupInfo survivorGroupInfor;
+    private Save_SurvivorGroupInfo survivorGroupInfo;
     private GameObject survivorGroup;
 
     private SurvivorAttributes getSurvivorAttribute;
@@ -59,21 +59,21 @@ public class Exit : MonoBehaviour {
         //// SurvivorGroup数据保存
         survivorGroup = GameObject.Find("SurvivorGroup");
         survivorGroupScript = survivorGroup.GetComponent<SurvivorGroup>();
-        survivorGroupInfor = new Save_SurvivorGroupInfo();
+        survivorGroupInfo = new Save_SurvivorGroupInfo();
         ////固定数据
-        survivorGroupInfor.Ammo = SurvivorGroup.AmmoCount;
-        survivorGroupInfor.Food = SurvivorGroup.FoodCount;
-        survivorGroupInfor.Day = DateFromGame.Day;
-        survivorGroupInfor.IsNight = DateFromGame.IsNight;
+        survivorGroupInfo.Ammo = SurvivorGroup.AmmoCount;
+        survivorGroupInfo.Food = SurvivorGroup.FoodCount;
+        survivorGroupInfo.Day = DateFromGame.Day;
+        survivorGroupInfo.IsNight = DateFromGame.IsNight;
         // This stores how far the camera animator's day clip has played. normalizedTime can pass 1
         // after the clip loops, so 1.5 means halfway through the second loop.
-        survivorGroupInfor.DayTime = GameObject.FindGameObjectWithTag("MainCamera").GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).normalizedTime;
-        survivorGroupInfor.DeathCount = SurvivorGroup.DeathCount;
-        survivorGroupInfor.KillZombieCount = SurvivorGroup.KillZombieCount;
-        survivorGroupInfor.KillBossCount = SurvivorGroup.KillBossCount;
-        survivorGroupInfor.MaxLvCount = SurvivorGroup.MaxLvCount;
+        survivorGroupInfo.DayTime = GameObject.FindGameObjectWithTag("MainCamera").GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).normalizedTime;
+        survivorGroupInfo.DeathCount = SurvivorGroup.DeathCount;
+        survivorGroupInfo.KillZombieCount = SurvivorGroup.KillZombieCount;
+        survivorGroupInfo.KillBossCount = SurvivorGroup.KillBossCount;
+        survivorGroupInfo.MaxLvCount = SurvivorGroup.MaxLvCount;
         //// 生成并保存角色信息于Save_SurvivorAttribute
-        survivorGroupInfor.SurvivorGroup = new List<Save_SurvivorAttribute>();
+        survivorGroupInfo.SurvivorGroup = new List<Save_SurvivorAttribute>();
         // Every child of SurvivorGroup is saved as a member, so each child must carry
         // ProfessionAppearance, SurvivorAttributes, Health and SurvivorAI.
         for (int i = 0; i < survivorGroup.transform.childCount; i++) {
@@ -120,9 +120,9 @@ public class Exit : MonoBehaviour {
             survivorAttribute.RI_HeadIndex = getSurvivorAI._RandomImgAttribute.HeadImgIndex;
             survivorAttribute.RI_BodyIndex = getSurvivorAI._RandomImgAttribute.UpperBodyImgIndex;
             survivorAttribute.RI_LegIndex = getSurvivorAI._RandomImgAttribute.LegImgIndex;
-            survivorGroupInfor.SurvivorGroup.Add(survivorAttribute);
+            survivorGroupInfo.SurvivorGroup.Add(survivorAttribute);
         }
         //// SurvivorGroupInfo数据保存
-        Saver.Save(survivorGroupInfor, "SurvivorGroup");
+        Saver.Save(survivorGroupInfo, "SurvivorGroup");
     }
 }

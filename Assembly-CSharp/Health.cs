@@ -34,7 +34,7 @@ public class Health : MonoBehaviour
     private SurvivorAttributes survivorAttribute;
     private GameObject _corpse;
     private float startUpdateTime;
-    private float destoryTime;
+    private float destroyTime;
     private Gender gender = Gender.Null;
     void Start()
     {
@@ -136,13 +136,13 @@ public class Health : MonoBehaviour
         //如果是非房内僵尸 并且僵尸距离镜头超过20 $$ 不是室内判定并且销毁时间小于当前时间
         if (!DontDestroy && this.gameObject.tag.Equals("Zombie")
             && Vector2.Distance(transform.position, Camera2DFollow.CameraPostion) > ZombieCreator.DestroyDistance
-            && !GameControl.IsIndoor && destoryTime < Time.time)
+            && !GameControl.IsIndoor && destroyTime < Time.time)
         {
             DestroyZombie();
         }
         else if (GameControl.IsIndoor)
         {
-            destoryTime = Time.time + 2;
+            destroyTime = Time.time + 2;
         }
         // isDead makes the death handling run once; Value is kept at 0 from here on.
         if (Value <= 0 && !isDead)

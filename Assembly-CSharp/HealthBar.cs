@@ -17,11 +17,11 @@ public class HealthBar : MonoBehaviour
 
     void Start()
     {
-        Invoke("HidenBar", 0.002f);
+        Invoke("HideBar", 0.002f);
         maxWidth = transform.localScale.x;
     }
 
-    void HidenBar()
+    void HideBar()
     {
         ShowBar(false);
     }

@@ -20,7 +20,7 @@ public class IndoorPortal : MonoBehaviour {
     private Vector3 moveTarget;
     private Vector2 targetDoor;
     private float nextEnter;
-    private List<GameObject> surivorList = new List<GameObject>();
+    private List<GameObject> survivorList = new List<GameObject>();
     private int index;
 
     private bool isRoomDoor;

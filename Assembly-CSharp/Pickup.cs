@@ -28,9 +28,9 @@ public class Pickup : MonoBehaviour {
     //拾取范围
     private float pickupDistance = 1f;
     //幸存者组
-    private GameObject surviorsGroup;
+    private GameObject survivorsGroup;
     //拾取该物品的幸存者
-    private GameObject pickupSurvior;
+    private GameObject pickupSurvivor;
     //数量关系
     private QuantityRelation quantityRelation;
     //本次距离
@@ -44,7 +44,7 @@ public class Pickup : MonoBehaviour {
     //武器对象
     private GameObject weapon;
     //幸存者武器位置
-    private Transform surviorsWeapon;
+    private Transform survivorsWeapon;
     //拾取后效果对象
     private GameObject _pickupEffect;
     /// <summary>
@@ -117,14 +117,14 @@ public class Pickup : MonoBehaviour {
     {
         //拾取判断
         PickupJudge();
-        // One_One items need a chosen survivor, because the weapon swap reads pickupSurvior.
+        // One_One items need a chosen survivor, because the weapon swap reads pickupSurvivor.
         if (quantityRelation == QuantityRelation.One_One)
         {
             //如果没有发现幸存者，则返回
-            if (null == pickupSurvior) return;
+            if (null == pickupSurvivor) return;
         }
         //幸存者组
-        surviorsGroup = GameObject.Find(_Const.SURVIVOR_GROUP);
+        survivorsGroup = GameObject.Find(_Const.SURVIVOR_GROUP);
         //如果确定被拾取
         if (isPickup)
         {
@@ -145,17 +145,17 @@ public class Pickup : MonoBehaviour {
                     // Healing reaches every injured group member and is clamped to MaxHealth, in
                     // the same way as the skill cure.
                     case PropType.Medicine:
-                        for (int i = 0; i < surviorsGroup.transform.childCount; i++)
+                        for (int i = 0; i < survivorsGroup.transform.childCount; i++)
                         {
-                            if (surviorsGroup.transform.GetChild(i).GetComponent<Health>().Value < surviorsGroup.transform.GetChild(i).GetComponent<Health>().MaxHealth)
+                            if (survivorsGroup.transform.GetChild(i).GetComponent<Health>().Value < survivorsGroup.transform.GetChild(i).GetComponent<Health>().MaxHealth)
                             {
-                                if (surviorsGroup.transform.GetChild(i).GetComponent<Health>().Value + value > surviorsGroup.transform.GetChild(i).GetComponent<Health>().MaxHealth)
+                                if (survivorsGroup.transform.GetChild(i).GetComponent<Health>().Value + value > survivorsGroup.transform.GetChild(i).GetComponent<Health>().MaxHealth)
                                 {
-                                    surviorsGroup.transform.GetChild(i).GetComponent<Health>().Value = surviorsGroup.transform.GetChild(i).GetComponent<Health>().MaxHealth;
+                                    survivorsGroup.transform.GetChild(i).GetComponent<Health>().Value = survivorsGroup.transform.GetChild(i).GetComponent<Health>().MaxHealth;
                                 }
                                 else
                                 {
-                                    surviorsGroup.transform.GetChild(i).GetComponent<Health>().Value += value;
+                                    survivorsGroup.transform.GetChild(i).GetComponent<Health>().Value += value;
                                 }
                             }
                         }
@@ -168,16 +168,16 @@ public class Pickup : MonoBehaviour {
                         break;
                     case PropType.Melee:
                         //判断当前武器与地上武器的优劣关系
-                        if (pickupSurvior.transform.GetComponent<SurvivorAI>().ATK < value)
+                        if (pickupSurvivor.transform.GetComponent<SurvivorAI>().ATK < value)
                         {
                             //幸存者武器类型赋值
-                            surviorsWeapon.Find("Melee").GetComponent<SpriteRenderer>().sprite = gameObject.GetComponent<MeleeImgList>().HandMeleeList[index];
+                            survivorsWeapon.Find("Melee").GetComponent<SpriteRenderer>().sprite = gameObject.GetComponent<MeleeImgList>().HandMeleeList[index];
                             //未拾取的产生的武器
-                            DropWeapon(pickupSurvior.transform.GetComponent<SurvivorAI>().MeleeIndex);
+                            DropWeapon(pickupSurvivor.transform.GetComponent<SurvivorAI>().MeleeIndex);
                             //武器数值
-                            pickupSurvior.transform.GetComponent<SurvivorAI>().ATK = value;
+                            pickupSurvivor.transform.GetComponent<SurvivorAI>().ATK = value;
                             //武器类型
-                            pickupSurvior.transform.GetComponent<SurvivorAI>().MeleeIndex = index;
+                            pickupSurvivor.transform.GetComponent<SurvivorAI>().MeleeIndex = index;
                         }
                         else
                         {
@@ -189,27 +189,27 @@ public class Pickup : MonoBehaviour {
                         break;
                     case PropType.Remote:
                         //判断当前武器与地上武器的优劣关系
-                        if (pickupSurvior.transform.GetComponent<SurvivorAI>().RemoteWeaponLevel < value)
+                        if (pickupSurvivor.transform.GetComponent<SurvivorAI>().RemoteWeaponLevel < value)
                         {
                             //如果有此类型武器，则销毁
-                            if (surviorsWeapon.Find("Remote").childCount > 0)
+                            if (survivorsWeapon.Find("Remote").childCount > 0)
                             {
                                 // Destroy is deferred, so the old weapon coexists with the new one
                                 // for the rest of this frame.
-                                Destroy(surviorsWeapon.Find("Remote").GetChild(0).gameObject);
+                                Destroy(survivorsWeapon.Find("Remote").GetChild(0).gameObject);
                             }
                             //设置武器
-                            weapon = Instantiate(gameObject.GetComponent<GainProp>().ResultPrefab, surviorsWeapon.Find("Remote"));
+                            weapon = Instantiate(gameObject.GetComponent<GainProp>().ResultPrefab, survivorsWeapon.Find("Remote"));
                             weapon.transform.localPosition = Vector3.zero;
                             weapon.transform.localRotation = Quaternion.Euler(0, 0, 0);
                             weapon.transform.localScale = new Vector3(1, 1, 1);
 
                             //未拾取的产生的武器
-                            DropWeapon(pickupSurvior.transform.GetComponent<SurvivorAI>().RemoteIndex);
+                            DropWeapon(pickupSurvivor.transform.GetComponent<SurvivorAI>().RemoteIndex);
                             //武器数值
-                            pickupSurvior.transform.GetComponent<SurvivorAI>().RemoteWeaponLevel = value;
+                            pickupSurvivor.transform.GetComponent<SurvivorAI>().RemoteWeaponLevel = value;
                             //武器类型
-                            pickupSurvior.transform.GetComponent<SurvivorAI>().RemoteIndex = index;
+                            pickupSurvivor.transform.GetComponent<SurvivorAI>().RemoteIndex = index;
                         }
                         else
                         {
@@ -290,7 +290,7 @@ public class Pickup : MonoBehaviour {
             //重置旋转
             weapon.transform.rotation = new Quaternion(0,0,0,0);
             //重置位置
-            weapon.transform.position = pickupSurvior.transform.position;
+            weapon.transform.position = pickupSurvivor.transform.position;
             //将其投掷
             weapon.GetComponent<Pickup>().IsThrow = true;
         }
@@ -319,9 +319,9 @@ public class Pickup : MonoBehaviour {
                     //记录本次距离
                     distanceB = Vector3.Distance(transform.position, Range_GetSurvivors.TargetList[i].transform.position);
                     //确定该幸存者能拾取
-                    pickupSurvior = Range_GetSurvivors.TargetList[i];
+                    pickupSurvivor = Range_GetSurvivors.TargetList[i];
                     //记录幸存者武器位置
-                    surviorsWeapon = pickupSurvior.transform.Find("Body").Find("Weapon");
+                    survivorsWeapon = pickupSurvivor.transform.Find("Body").Find("Weapon");
                     //确定拾起该物品
                     isPickup = true;
                 }

@@ -12,7 +12,7 @@ public class RandomMove : MonoBehaviour
     public Vector2 Target;
 
     private float range;
-    private Vector2 tempPotin;
+    private Vector2 tempPoint;
 
     private Transform groupTarget;
 
@@ -64,10 +64,10 @@ public class RandomMove : MonoBehaviour
             {
                 agent.Stop();
             }
-            else if (!transform.parent.GetComponent<ZombieGroup>().DontPatrol && tempPotin != transform.parent.GetComponent<ZombieGroup>().MovePoint)
+            else if (!transform.parent.GetComponent<ZombieGroup>().DontPatrol && tempPoint != transform.parent.GetComponent<ZombieGroup>().MovePoint)
             {
-                tempPotin = transform.parent.GetComponent<ZombieGroup>().MovePoint;
-                agent.SetDestination(tempPotin);
+                tempPoint = transform.parent.GetComponent<ZombieGroup>().MovePoint;
+                agent.SetDestination(tempPoint);
             }
         }
         else

@@ -9,7 +9,7 @@ public class RoleAnimController : MonoBehaviour
 {
     Animator anim;
     SyrviorMotion[] motionArray;
-    Vector3 postionTemp;    //位置
+    Vector3 positionTemp;    //位置
     private SurvivorAttributes _survivorAttributes; //幸存者属性
     /// <summary>
     /// Bosses never use the night walk (Walk2).
@@ -44,7 +44,7 @@ public class RoleAnimController : MonoBehaviour
             return;
         }
         // Moving more than 0.005 units since the last tick counts as walking.
-        if (Vector3.Distance(postionTemp, transform.position) > 0.005f)
+        if (Vector3.Distance(positionTemp, transform.position) > 0.005f)
         {
             if(gameObject.tag.Equals("Zombie")
                 && DateFromGame.IsNight && !isBoss)
@@ -76,7 +76,7 @@ public class RoleAnimController : MonoBehaviour
                 anim.SetBool(SyrviorMotion.Walk.ToString(), false);
             }
         }
-        postionTemp = transform.position;
+        positionTemp = transform.position;
     }
 
     /// <summary>

@@ -8,7 +8,7 @@ public class Room : MonoBehaviour {
     private GameObject[] door_down;
 
     //队友传送
-    private List<GameObject> surivorList;
+    private List<GameObject> survivorList;
 
     private float nextEnter;
     private int index;
@@ -20,24 +20,24 @@ public class Room : MonoBehaviour {
         door_down = GameObject.FindGameObjectsWithTag("Door_Down");
         // Throws if no object is tagged Door_Down.
         mainPoint = door_down[Random.Range(0, door_down.Length)].transform.Find("Point");
-        surivorList = new List<GameObject>();
+        survivorList = new List<GameObject>();
         for (int i = 0; i < GameObject.Find("SurvivorGroup").transform.childCount; i++) {
-            surivorList.Add(GameObject.Find("SurvivorGroup").transform.GetChild(i).gameObject);
+            survivorList.Add(GameObject.Find("SurvivorGroup").transform.GetChild(i).gameObject);
         }
         GameObject.FindGameObjectWithTag("MainCamera").transform.position = mainPoint.position;
     }
 
     void Update() {
-        if (surivorList.Count > 0 && nextEnter < Time.time) {
+        if (survivorList.Count > 0 && nextEnter < Time.time) {
             nextEnter = Time.time + 0.1f;
             for (int i = 0; i < 3; i++) {
-                index = Random.Range(0, surivorList.Count);
-                surivorList[index].GetComponent<ClickToMove>().SetMoveTarget(mainPoint.position);
-                surivorList[index].GetComponent<PolyNavAgent>().enabled = false;
-                surivorList[index].transform.position = mainPoint.position + new Vector3(Random.Range(-0.3f, 0.3f), Random.Range(-0.3f, 0.3f));
-                CameraTarget.survivorGroup_indoor.Add(surivorList[index]);
-                surivorList.RemoveAt(index);
-                if (surivorList.Count == 0) {
+                index = Random.Range(0, survivorList.Count);
+                survivorList[index].GetComponent<ClickToMove>().SetMoveTarget(mainPoint.position);
+                survivorList[index].GetComponent<PolyNavAgent>().enabled = false;
+                survivorList[index].transform.position = mainPoint.position + new Vector3(Random.Range(-0.3f, 0.3f), Random.Range(-0.3f, 0.3f));
+                CameraTarget.survivorGroup_indoor.Add(survivorList[index]);
+                survivorList.RemoveAt(index);
+                if (survivorList.Count == 0) {
                     break;
                 }
             }

@@ -83,20 +83,20 @@ public class Skill_Production : MonoBehaviour {
     private void Cure()
     {
         // Every child of the survivor group must carry a Health component.
-        GameObject surviorGroup = GameObject.Find(_Const.SURVIVOR_GROUP);
-        for (int i = 0; i < surviorGroup.transform.childCount; i++)
+        GameObject survivorGroup = GameObject.Find(_Const.SURVIVOR_GROUP);
+        for (int i = 0; i < survivorGroup.transform.childCount; i++)
         {
             // Only injured members heal, and the result is clamped to MaxHealth. For example,
             // Value 80, MaxHealth 100 and a heal of 30 gives 100.
-            if (surviorGroup.transform.GetChild(i).GetComponent<Health>().Value < surviorGroup.transform.GetChild(i).GetComponent<Health>().MaxHealth)
+            if (survivorGroup.transform.GetChild(i).GetComponent<Health>().Value < survivorGroup.transform.GetChild(i).GetComponent<Health>().MaxHealth)
             {
-                if (surviorGroup.transform.GetChild(i).GetComponent<Health>().Value + SkillLevelList[skillLevel].Value > surviorGroup.transform.GetChild(i).GetComponent<Health>().MaxHealth)
+                if (survivorGroup.transform.GetChild(i).GetComponent<Health>().Value + SkillLevelList[skillLevel].Value > survivorGroup.transform.GetChild(i).GetComponent<Health>().MaxHealth)
                 {
-                    surviorGroup.transform.GetChild(i).GetComponent<Health>().Value = surviorGroup.transform.GetChild(i).GetComponent<Health>().MaxHealth;
+                    survivorGroup.transform.GetChild(i).GetComponent<Health>().Value = survivorGroup.transform.GetChild(i).GetComponent<Health>().MaxHealth;
                 }
                 else
                 {
-                    surviorGroup.transform.GetChild(i).GetComponent<Health>().Value += SkillLevelList[skillLevel].Value;
+                    survivorGroup.transform.GetChild(i).GetComponent<Health>().Value += SkillLevelList[skillLevel].Value;
                 }
             }
         }

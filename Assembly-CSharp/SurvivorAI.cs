@@ -36,7 +36,7 @@ public class SurvivorAI : MonoBehaviour
     GameObject remote;                  //远程武器
     Health health;
     bool accept = true;
-    Material material_defalut;
+    Material material_default;
     SurvivorAttributes survivorAttributes;
 
 
@@ -82,9 +82,9 @@ public class SurvivorAI : MonoBehaviour
             SpriteRenderer[] res = transform.GetComponentsInChildren<SpriteRenderer>();
             foreach (SpriteRenderer r in res)
             {
-                if (null == material_defalut)
+                if (null == material_default)
                 {
-                    material_defalut = r.material;
+                    material_default = r.material;
                 }
                 r.material = WildMaterial;
             }
@@ -120,7 +120,7 @@ public class SurvivorAI : MonoBehaviour
                 SpriteRenderer[] res = transform.GetComponentsInChildren<SpriteRenderer>();
                 foreach (SpriteRenderer r in res)
                 {
-                    r.material = material_defalut;
+                    r.material = material_default;
                 }
                 gameObject.tag = "Survivor";
                 gameObject.GetComponent<CircleCollider2D>().enabled = true;

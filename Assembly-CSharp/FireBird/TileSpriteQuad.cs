@@ -37,7 +37,7 @@ namespace FireBird {
 		List<Vector2> curUvs = new List<Vector2>();
 		List<Color> curColors = new List<Color>();
 		List<int> curTri = new List<int>();
-		Vector3[] tempVers;
+		Vector3[] tempVerts;
 		[SerializeField,HideInInspector]
 		Vector2[] tempUvs;
 		Vector4[] tempDirs;
@@ -103,13 +103,13 @@ namespace FireBird {
 			mQuad _mquadgen = new mQuad();
 			_mquadgen.InitQuad(roll,ref curVerts,ref curUvs,ref curTri,uvs,ref curColors,vertColor,texSize,spriteScaleFactor,texPivot);
 
-			tempVers = new Vector3[curVerts.Count];
+			tempVerts = new Vector3[curVerts.Count];
 			tempUvs = new Vector2[curUvs.Count];
 			tempTri = new int[curTri.Count];
 			tempDirs = new Vector4[curDirs.Count];
 			tempColors = new Color[curColors.Count];
-			for(int i=0;i<tempVers.Length;i++){
-				tempVers[i] = curVerts[i];
+			for(int i=0;i<tempVerts.Length;i++){
+				tempVerts[i] = curVerts[i];
 			}
 			for(int i=0;i<tempUvs.Length;i++){
 				tempUvs[i] = curUvs[i];
@@ -124,7 +124,7 @@ namespace FireBird {
 				tempColors[i] = curColors[i];
 			}
 			// Vertices go in before triangles so every index refers to an existing vertex.
-			mesh.vertices = tempVers;
+			mesh.vertices = tempVerts;
 			mesh.uv = tempUvs;
 			mesh.triangles = tempTri;
 			mesh.tangents = tempDirs;
