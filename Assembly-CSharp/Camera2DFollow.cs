@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class Camera2DFollow : MonoBehaviour
 {
-    public static Vector2 CameraPostion;
+    public static Vector2 CameraPosition;
     public Transform target;
 
     private static float shakeAmount;
@@ -14,7 +14,7 @@ public class Camera2DFollow : MonoBehaviour
 
     void Awake()
     {
-        CameraPostion = transform.position;
+        CameraPosition = transform.position;
     }
 
     void LateUpdate()
@@ -27,7 +27,7 @@ public class Camera2DFollow : MonoBehaviour
         //震动
         shakeOffset = shakeEndTime > Time.time ? (Vector3)(Random.insideUnitCircle * shakeAmount) : Vector3.zero;
         transform.position = position + shakeOffset;
-        CameraPostion = transform.position;
+        CameraPosition = transform.position;
     }
 
     /// <summary>

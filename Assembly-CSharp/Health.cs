@@ -67,12 +67,12 @@ public class Health : MonoBehaviour
         {
             // Zombies spawned close to the player turn off beyond 12 units from the camera and
             // back on within 11; the gap keeps them from flickering at the edge.
-            if (gameObject.activeSelf && Vector2.Distance(transform.position, Camera2DFollow.CameraPostion) > 12)
+            if (gameObject.activeSelf && Vector2.Distance(transform.position, Camera2DFollow.CameraPosition) > 12)
             {
                 gameObject.SetActive(false);
             }
             else if (!gameObject.activeSelf
-                && Vector2.Distance(transform.position, Camera2DFollow.CameraPostion) < 11)
+                && Vector2.Distance(transform.position, Camera2DFollow.CameraPosition) < 11)
             {
                 gameObject.SetActive(true);
             }
@@ -135,7 +135,7 @@ public class Health : MonoBehaviour
         }
         //如果是非房内僵尸 并且僵尸距离镜头超过20 $$ 不是室内判定并且销毁时间小于当前时间
         if (!DontDestroy && this.gameObject.tag.Equals("Zombie")
-            && Vector2.Distance(transform.position, Camera2DFollow.CameraPostion) > ZombieCreator.DestroyDistance
+            && Vector2.Distance(transform.position, Camera2DFollow.CameraPosition) > ZombieCreator.DestroyDistance
             && !GameControl.IsIndoor && destroyTime < Time.time)
         {
             DestroyZombie();

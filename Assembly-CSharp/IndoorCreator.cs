@@ -25,7 +25,7 @@ public class IndoorCreator : MonoBehaviour {
     public static bool isCreat;
     public static BuildTag _buildTag;
     public static string enterDoorName;
-    public static List<GameObject> SurivorList_Transfer = new List<GameObject>();
+    public static List<GameObject> SurvivorList_Transfer = new List<GameObject>();
 
     public static bool ClearChild;
 
@@ -63,7 +63,7 @@ public class IndoorCreator : MonoBehaviour {
 
         // Every 0.1 s, up to three random survivors are moved. nextEnter is pushed back 0.2 s by
         // DestroyChild so the room can settle first.
-        if (SurivorList_Transfer.Count > 0 && nextEnter < Time.time) {
+        if (SurvivorList_Transfer.Count > 0 && nextEnter < Time.time) {
             if (IsMoveOver) {
                 IsMoveOver = false;
             }
@@ -73,19 +73,19 @@ public class IndoorCreator : MonoBehaviour {
 
             nextEnter = Time.time + 0.1f;
             for (int i = 0; i < 3; i++) {
-                index = Random.Range(0, SurivorList_Transfer.Count);
+                index = Random.Range(0, SurvivorList_Transfer.Count);
                 // Dead survivors are dropped from the list without being moved. RemoveAt runs for
                 // them too, so the loop always ends.
-                if (SurivorList_Transfer[index].GetComponent<Health>().Value > 0) {
+                if (SurvivorList_Transfer[index].GetComponent<Health>().Value > 0) {
                     // Pathing components are removed so the teleport is not undone by the agent.
                     // MoveOver adds ClickToMove back.
-                    Destroy(SurivorList_Transfer[index].GetComponent<ClickToMove>());
-                    Destroy(SurivorList_Transfer[index].GetComponent<PolyNavAgent>());
-                    SurivorList_Transfer[index].transform.position = MoveTarget + new Vector3(Random.Range(-0.3f, 0.3f), Random.Range(-0.3f, 0.3f));
-                    CameraTarget.survivorGroup_indoor.Add(SurivorList_Transfer[index]);
+                    Destroy(SurvivorList_Transfer[index].GetComponent<ClickToMove>());
+                    Destroy(SurvivorList_Transfer[index].GetComponent<PolyNavAgent>());
+                    SurvivorList_Transfer[index].transform.position = MoveTarget + new Vector3(Random.Range(-0.3f, 0.3f), Random.Range(-0.3f, 0.3f));
+                    CameraTarget.survivorGroup_indoor.Add(SurvivorList_Transfer[index]);
                 }
-                SurivorList_Transfer.RemoveAt(index);
-                if (SurivorList_Transfer.Count == 0) {
+                SurvivorList_Transfer.RemoveAt(index);
+                if (SurvivorList_Transfer.Count == 0) {
                     // The half-second delay lets the last survivor land before control and camera
                     // follow come back.
                     Invoke("MoveOver", 0.5f);
@@ -185,7 +185,7 @@ public class IndoorCreator : MonoBehaviour {
             if (indoorInfo._BuildTag == _buildTag && indoorInfo.RoomList.Count != 0) {
 
                 if (IsLoad) {
-                    randomIndex = SL_Control.RoomAtribute.RoomIndex;
+                    randomIndex = SL_Control.RoomAttribute.RoomIndex;
                 } else {
                     randomIndex = Random.Range(0, indoorInfo.RoomList.Count);
                     // Re-rolls until the pick differs from the last one. With one room the loop is

@@ -39,7 +39,7 @@ public class IndoorPortal : MonoBehaviour {
     }
     void Update() {
         // Clicks are ignored while a transfer is still running.
-        if (Input.GetMouseButtonDown(0) && IndoorCreator.SurivorList_Transfer.Count == 0) {
+        if (Input.GetMouseButtonDown(0) && IndoorCreator.SurvivorList_Transfer.Count == 0) {
             if (isSelect ) {
 
                 isCanEnter=true;
@@ -91,9 +91,9 @@ public class IndoorPortal : MonoBehaviour {
 
         IndoorCreator.IsRoomDoor_Transfer = isRoomDoor;
         IndoorCreator.MoveTarget = moveTarget;
-        IndoorCreator.SurivorList_Transfer = new List<GameObject>();
+        IndoorCreator.SurvivorList_Transfer = new List<GameObject>();
         for (int i = 0; i < GameObject.Find("SurvivorGroup").transform.childCount; i++) {
-            IndoorCreator.SurivorList_Transfer.Add(GameObject.Find("SurvivorGroup").transform.GetChild(i).gameObject);
+            IndoorCreator.SurvivorList_Transfer.Add(GameObject.Find("SurvivorGroup").transform.GetChild(i).gameObject);
         }
         
         

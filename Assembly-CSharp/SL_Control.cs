@@ -10,7 +10,7 @@ using UnityEngine;
 public class SL_Control : MonoBehaviour
 {
     //当前读取的房间
-    public static Save_RoomAttribute RoomAtribute;
+    public static Save_RoomAttribute RoomAttribute;
 
     public static void SaveRoomInfo(Save_RoomAttribute roomAttribute)
     {
@@ -18,7 +18,7 @@ public class SL_Control : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns false and leaves RoomAtribute as it was when no room was kept under that id.
+    /// Returns false and leaves RoomAttribute as it was when no room was kept under that id.
     /// </summary>
     public static bool LoadRoomInfo(string id)
     {
@@ -27,7 +27,7 @@ public class SL_Control : MonoBehaviour
         {
             return false;
         }
-        RoomAtribute = roomAttribute;
+        RoomAttribute = roomAttribute;
         return true;
     }
 

@@ -75,7 +75,7 @@ public class SL_Group : MonoBehaviour
         }
 
         //对每一个保存的物品进行加载
-        foreach (Save_PropAttribute item in SL_Control.RoomAtribute.PropList)
+        foreach (Save_PropAttribute item in SL_Control.RoomAttribute.PropList)
         {
             //获取该类型物品的预制体
             switch (item.PropType)
@@ -125,7 +125,7 @@ public class SL_Group : MonoBehaviour
         }
 
         //对每一个保存的僵尸组进行加载
-        foreach (Save_ZombieGroup group in SL_Control.RoomAtribute.ZombieGroup)
+        foreach (Save_ZombieGroup group in SL_Control.RoomAttribute.ZombieGroup)
         {
             //实例化一个僵尸组，并且初始化坐标
             zombieGroup = Instantiate(zombieGroup_Default, transform);
@@ -163,7 +163,7 @@ public class SL_Group : MonoBehaviour
             }
         }
         //对每一个保存的幸存者进行循环
-        foreach (Save_SurvivorAttribute group in SL_Control.RoomAtribute.SurviorList)
+        foreach (Save_SurvivorAttribute group in SL_Control.RoomAttribute.SurviorList)
         {
             //如果是大型幸存者
             if(group.Profession == Profession.Strong || group.Profession == Profession.StrongBlack)

@@ -203,7 +203,7 @@ public class SurvivorAI : MonoBehaviour
         {
             X_CreatOver = true;
             gameObject.GetComponent<CircleCollider2D>().enabled = false;
-            if (!NotRelease && Vector2.Distance(transform.position, Camera2DFollow.CameraPostion) > WildSurvivorCreator.DestroyDistance)
+            if (!NotRelease && Vector2.Distance(transform.position, Camera2DFollow.CameraPosition) > WildSurvivorCreator.DestroyDistance)
             {
                 Destroy(this.gameObject);
             }

@@ -57,7 +57,7 @@ public class WildSurvivorCreator : MonoBehaviour
             // Places the survivor at a random angle, _CreatDistance units from the camera
             // position.
             wildSurvivor.transform.position =
-                Quaternion.Euler(0, 0, Random.Range(0, 360)) * new Vector2(0, _CreatDistance) + (Vector3)Camera2DFollow.CameraPostion;
+                Quaternion.Euler(0, 0, Random.Range(0, 360)) * new Vector2(0, _CreatDistance) + (Vector3)Camera2DFollow.CameraPosition;
         }
     }
 }

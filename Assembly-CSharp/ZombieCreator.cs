@@ -71,7 +71,7 @@ public class ZombieCreator : MonoBehaviour
             nextTime = Time.time + ResultTime;
             zombie = Instantiate(ZombieGroup, null);
             zombie.GetComponent<ZombieGroup>().CloseToCreat = false;
-            zombie.transform.position = Quaternion.Euler(0, 0, Random.Range(0, 360)) * new Vector2(0, _CreatDistance) + (Vector3)Camera2DFollow.CameraPostion;
+            zombie.transform.position = Quaternion.Euler(0, 0, Random.Range(0, 360)) * new Vector2(0, _CreatDistance) + (Vector3)Camera2DFollow.CameraPosition;
         }
 
         if (week < DateFromGame.Week)
@@ -122,7 +122,7 @@ public class ZombieCreator : MonoBehaviour
             boss = Instantiate(BossList[Random.Range(0, BossList.Count)], null);
             boss.transform.position =
                 Quaternion.Euler(0, 0, Random.Range(0, 360)) * new Vector2(0, _CreatDistance)
-                + (Vector3)Camera2DFollow.CameraPostion;
+                + (Vector3)Camera2DFollow.CameraPosition;
         }
     }
 

@@ -84,7 +84,7 @@ public class ZombieGroup : MonoBehaviour
         // Groups with CloseToCreat wait until the camera is within CloseCreatRange before
         // spawning.
         if (!CloseToCreat && !isStart ||
-            (CloseToCreat && !isStart && Vector2.Distance(Camera2DFollow.CameraPostion, transform.position) < CloseCreatRange))
+            (CloseToCreat && !isStart && Vector2.Distance(Camera2DFollow.CameraPosition, transform.position) < CloseCreatRange))
         {
             DelayStart();
         }
@@ -109,7 +109,7 @@ public class ZombieGroup : MonoBehaviour
             nextTime = Time.time + Random.Range(ChangeRouteTime.x, ChangeRouteTime.y);
             if (!GameControl.IsPeaceful)
             {
-                MovePoint = Random.insideUnitCircle * ZombieCreator.MoveRange + Camera2DFollow.CameraPostion;
+                MovePoint = Random.insideUnitCircle * ZombieCreator.MoveRange + Camera2DFollow.CameraPosition;
             }
             else if (_movePoint.y == 0)
             {

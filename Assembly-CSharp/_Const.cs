@@ -10,7 +10,7 @@ public class _Const : MonoBehaviour {
     /// </summary>
     public const string MAIN_CAMERA = "MainCamera";
     public const string SURVIVOR = "Survivor";
-    public const string WILD_SRVIVOR = "WildSurvivor";
+    public const string WILD_SURVIVOR = "WildSurvivor";
     public const string ZOMBIE = "Zombie";
     public const string SURVIVOR_GROUP = "SurvivorGroup";
     public const string ZOMBIE_GROUP = "ZombieGroup";

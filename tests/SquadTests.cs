@@ -369,7 +369,7 @@ public class SquadTests : GameTest
         });
         Game.Frames(2);
         Assert.True(new Vector3(0.5f, 0, 0) == World.Target.transform.position);
-        Assert.Equal(new Vector2(0.5f, 0), Camera2DFollow.CameraPostion);
+        Assert.Equal(new Vector2(0.5f, 0), Camera2DFollow.CameraPosition);
         Assert.Equal(-10f, World.Camera.transform.position.z);
 
         Host.SetMousePosition(new Vector3(960 + 216, 540 + 108));
@@ -387,7 +387,7 @@ public class SquadTests : GameTest
         Assert.True(new Vector3(-2, 0, 0) == wild.transform.position);
         Assert.False(wild.GetComponent<PolyNavAgent>().hasPath);
         Vector3 centre = (a.transform.position + b.transform.position) / 2;
-        Assert.True(new Vector2(centre.x, centre.y) == Camera2DFollow.CameraPostion);
+        Assert.True(new Vector2(centre.x, centre.y) == Camera2DFollow.CameraPosition);
         Vector4 coord = GameObject.Find("Map").GetComponent<Renderer>().material.GetVector("_Coord");
         Assert.Equal(-centre.x / 40, coord.z, 4);
         Assert.Equal(new Vector2(1, 2), (Vector2)coord);

@@ -83,9 +83,9 @@ public class WorldTests : GameTest
         });
         Host.Run(2f);
         GameObject[] groups = GameObject.FindGameObjectsWithTag("ZombieGroup");
-        Assert.Equal((2, new Vector2(6, -4)), (groups.Length, Camera2DFollow.CameraPostion));
+        Assert.Equal((2, new Vector2(6, -4)), (groups.Length, Camera2DFollow.CameraPosition));
         Assert.Equal(4, ZombieCreator.ZombieCount);
-        Assert.All(groups, g => Assert.Equal(10f, Vector2.Distance(g.transform.position, Camera2DFollow.CameraPostion), 3));
+        Assert.All(groups, g => Assert.Equal(10f, Vector2.Distance(g.transform.position, Camera2DFollow.CameraPosition), 3));
         Host.Run(1.1f);
         Assert.False(creator.A_ActivateCreat);
         Host.Run(2f);
@@ -137,7 +137,7 @@ public class WorldTests : GameTest
         Assert.Equal(5, big.transform.Cast<Transform>().Count(t => t.name == "Zombie(Clone)"));
         Assert.Equal(0, big.transform.GetChild(0).GetComponent<ZombieAI>().A_EliteIndex);
         Assert.Equal(13, ZombieCreator.ZombieCount);
-        Assert.True(Vector2.Distance(big.MovePoint, Camera2DFollow.CameraPostion) <= 5);
+        Assert.True(Vector2.Distance(big.MovePoint, Camera2DFollow.CameraPosition) <= 5);
         Assert.Equal(big.MovePoint, big.transform.GetChild(7).GetComponent<PolyNavAgent>().primeGoal);
         big.transform.GetChild(7).GetComponent<RandomMove>().Target = new Vector2(2, 2);
         Assert.Equal(1, emitter.transform.childCount);
@@ -234,7 +234,7 @@ public class WorldTests : GameTest
         Material wildMaterial = creator.Survivor.GetComponent<SurvivorAI>().WildMaterial;
         foreach (GameObject stray in strays)
         {
-            Assert.Equal(8f, Vector2.Distance(stray.transform.position, Camera2DFollow.CameraPostion), 3);
+            Assert.Equal(8f, Vector2.Distance(stray.transform.position, Camera2DFollow.CameraPosition), 3);
             Assert.Same(wildMaterial, stray.transform.Find("Body/Head").GetComponent<Renderer>().sharedMaterial);
             Assert.True(stray.transform.Find("Help/Mark").GetComponent<SpriteRenderer>().enabled);
             Assert.False(stray.GetComponent<PolyNavAgent>().enabled);
