@@ -18,8 +18,6 @@ public class Exit : MonoBehaviour {
     private SurvivorAttributes getSurvivorAttribute;
     private SurvivorAI getSurvivorAI;
 
-    private SurvivorGroup survivorGroupScript;
-
     private void Start() {
         //存储简单数据
         Saver.InitializeDefault();
@@ -58,7 +56,6 @@ public class Exit : MonoBehaviour {
         Saver.Save(save_gameControl, "GameControl");
         //// SurvivorGroup数据保存
         survivorGroup = GameObject.Find("SurvivorGroup");
-        survivorGroupScript = survivorGroup.GetComponent<SurvivorGroup>();
         survivorGroupInfo = new Save_SurvivorGroupInfo();
         ////固定数据
         survivorGroupInfo.Ammo = SurvivorGroup.AmmoCount;

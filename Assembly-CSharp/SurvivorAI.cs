@@ -79,8 +79,7 @@ public class SurvivorAI : MonoBehaviour
         {
             accept = false;
             gameObject.tag = "WildSurvivor";
-            SpriteRenderer[] res = transform.GetComponentsInChildren<SpriteRenderer>();
-            foreach (SpriteRenderer r in res)
+            foreach (SpriteRenderer r in transform.GetComponentsInChildren<SpriteRenderer>())
             {
                 if (null == material_default)
                 {
@@ -117,8 +116,7 @@ public class SurvivorAI : MonoBehaviour
             {
                 accept = true;
                 gameObject.transform.parent = GameObject.Find("SurvivorGroup").transform;
-                SpriteRenderer[] res = transform.GetComponentsInChildren<SpriteRenderer>();
-                foreach (SpriteRenderer r in res)
+                foreach (SpriteRenderer r in transform.GetComponentsInChildren<SpriteRenderer>())
                 {
                     r.material = material_default;
                 }
